@@ -63,6 +63,53 @@ public class cFFTHeightMap : iHeightmap
 		return result;
 	}
 
+	/// <summary>
+	/// Allocates the buffers for a resolution by resolution spectrum (a power of two) and fills it
+	/// for the given wind. Calling it again rebuilds everything, so the FFT's maximal value starts
+	/// over too.
+	/// </summary>
+	public bool Create(int resolutionIN, int gridResolutionIN, Vector2 windDirectionIN)
+	{
+		if (gridResolutionIN <= 0)
+		{
+			Debug.Break();
+			return false;
+		}
+		this.fft = new cInverseFFT();
+		if (!this.fft.Initialize(resolutionIN))
+		{
+			Debug.Break();
+			return false;
+		}
+		this.resolution = resolutionIN;
+		this.gridResolution = gridResolutionIN;
+		this.windDirection = windDirectionIN;
+		this.initialWaves = new ComplexF[this.resolution * this.resolution];
+		this.currentWaves = new ComplexF[this.resolution * this.resolution];
+		this.angularFrequencies = new float[this.resolution * this.resolution];
+		this.heightmapColors = new Color[this.resolution * this.resolution];
+		this.texture = new Texture2D(this.resolution, this.resolution, this.textureFormat, false);
+		for (int i = 0; i < this.resolution; i++)
+		{
+			// Rows run along z and columns along x; index resolution/2 is zero frequency, as in
+			// cNormalmapFFT.
+			float num = ((float)(-(float)this.resolution) * 0.5f + (float)i) * (3.14159274f / (float)this.gridResolution);
+			for (int j = 0; j < this.resolution; j++)
+			{
+				float num2 = ((float)(-(float)this.resolution) * 0.5f + (float)j) * (3.14159274f / (float)this.gridResolution);
+				Vector2 waveVector = new Vector2(num2, num);
+				// A random amplitude of sqrt(P/2) and a random phase give h0 for this wave vector.
+				float num3 = this.GetGaussianRandomFloat() * Mathf.Sqrt(this.GetPhillipsSpectrum(waveVector, this.windDirection, this.kwPower) * 0.5f);
+				float num4 = this.uniform_deviate() * 2f * 3.14159274f;
+				this.initialWaves[i * this.resolution + j].Re = num3 * Mathf.Cos(num4);
+				this.initialWaves[i * this.resolution + j].Im = num3 * Mathf.Sin(num4);
+				// Deep-water dispersion: w = sqrt(g * |k|).
+				this.angularFrequencies[i * this.resolution + j] = Mathf.Sqrt(9.81f * waveVector.magnitude);
+			}
+		}
+		return true;
+	}
+
 	public override Texture2D GetHeightMapTexture()
 	{
 		return this.texture;

@@ -1,6 +1,15 @@
 using UnityEngine;
 
 /// <summary>
+/// One patch of the grid. The position is the patch's (minX, minZ) corner moved by +x/2 and -z/2
+/// of the patch size; the height and normal queries undo that offset.
+/// </summary>
+struct sGeoMipmapPatch
+{
+	public Vector3 position;
+};
+
+/// <summary>
 /// Patch grid whose height and normal queries sample the source maps at the level-0 tessellation of
 /// the patch under the query point.
 /// </summary>
@@ -101,6 +110,45 @@ public class cGeoMipMapGrid : iWaterGeometry
 	private Material WaterMaterial;
 
 	/// <summary>
+	/// Lays the grid out from the origin over gridSizeXIN by gridSizeZIN in equal patches, each with
+	/// level0TesselationIN cells per side at level 0. The sources come later through
+	/// ExtrudeVertices.
+	/// </summary>
+	public bool Create(float gridSizeXIN, float gridSizeZIN, int xAxesPatchCountIN, int zAxesPatchCountIN, int level0TesselationIN)
+	{
+		this.Clear();
+		if (gridSizeXIN <= 0f || gridSizeZIN <= 0f || xAxesPatchCountIN <= 0 || zAxesPatchCountIN <= 0 || level0TesselationIN <= 0)
+		{
+			Debug.Break();
+			return false;
+		}
+		this.gridOrigin = Vector3.zero;
+		this.gridSizeX = gridSizeXIN;
+		this.gridSizeZ = gridSizeZIN;
+		this.xAxesPatchCount = xAxesPatchCountIN;
+		this.zAxesPatchCount = zAxesPatchCountIN;
+		this.xPatchSize = this.gridSizeX / (float)this.xAxesPatchCount;
+		this.zPatchSize = this.gridSizeZ / (float)this.zAxesPatchCount;
+		this.level0Tesselation = level0TesselationIN;
+		this.patchCount = this.xAxesPatchCount * this.zAxesPatchCount;
+		this.patches = new sGeoMipmapPatch[this.patchCount];
+		for (int i = 0; i < this.zAxesPatchCount; i++)
+		{
+			for (int j = 0; j < this.xAxesPatchCount; j++)
+			{
+				Vector3 vector = new Vector3((float)j * this.xPatchSize, 0f, (float)i * this.zPatchSize);
+				this.patches[i * this.xAxesPatchCount + j].position = this.gridOrigin + vector + new Vector3(this.xPatchSize * 0.5f, 0f, -this.zPatchSize * 0.5f);
+			}
+		}
+		this.samplePos = new Vector3[3];
+		this.xCoords = new int[2];
+		this.zCoords = new int[2];
+		this.heights = new float[3];
+		this.normals = new Vector3[3];
+		return true;
+	}
+
+	/// <summary>
 	/// The material is assigned to every patch object and to the cumulative patch object; with no
 	/// patch objects, neither gets it.
 	/// </summary>
@@ -149,6 +197,13 @@ public class cGeoMipMapGrid : iWaterGeometry
 		this.userTiling.x = this.userTiling.x / (float)this.xAxesPatchCount;
 		this.userTiling.y = this.userTiling.y / (float)this.zAxesPatchCount;
 		return true;
+	}
+
+	/// <summary>
+	/// The grid stays at the world origin, where the queries expect it; translating is ignored.
+	/// </summary>
+	public override void TranslateGrid(Vector3 translationVector)
+	{
 	}
 
 	public override int GetVertexCount()

@@ -88,6 +88,11 @@ public class AnlegeBehaviour : MonoBehaviour {
 		this.enabled = false;
 	}
 	
+	// Broadcast by PlayStateGUI after a restart, which replaces the player's boat: find it again as Start does.
+	void resetTarget () {
+		target = GameObject.FindWithTag("Player").transform;
+	}
+	
 	// Method is called every rendered frame
 	void Update () {
 		// Two highlighted mooring points are needed before a berthing side can be chosen.

@@ -248,12 +248,11 @@ public class AthmosphereBehaviour : MonoBehaviour {
         float M = 356.0470f + (0.98560023f * this.d);
         double oblecl = (23.439300537109375 - 3.563e-07d * d);
 
-        // M is in degrees, but the result is passed to Cos and Sin below as radians without
-        // conversion.
+        // E is in degrees like M, so it is converted to radians for Cos and Sin below.
         double E = M + e * Mathf.Sin(M * Mathf.Deg2Rad) * (1.0 + e * Mathf.Cos(M * Mathf.Deg2Rad));
 
-        double xv = Mathf.Cos((float)E) - e;
-        double yv = Mathf.Sin((float)E) * Mathf.Sqrt((float)(1.0 - e * e));
+        double xv = Mathf.Cos((float)E * Mathf.Deg2Rad) - e;
+        double yv = Mathf.Sin((float)E * Mathf.Deg2Rad) * Mathf.Sqrt((float)(1.0 - e * e));
 
         float v = Mathf.Sqrt((float)(xv * xv + yv * yv));
         // 57.2957795 converts radians to degrees, and w moves the angle from perihelion to the

@@ -222,6 +222,10 @@ public partial class IntroGUI : MonoBehaviour
 			{
 				if(LSB.valpass.waypoints!=null)
 				{
+					// The drag state of an earlier click is dropped first: with no point left the loop below
+					// does not run, and a stale drag state would block adding.
+					dragIndex = -1;
+					containsCursor = false;
 					//Überprüfung, ob Mauszeiger auf einem der Wegpunkte ist
 				for(int i = 0; i < LSB.valpass.waypoints.Count; i++)
 				{
@@ -720,6 +724,9 @@ public partial class IntroGUI : MonoBehaviour
 		}
 		FileInfo [] fiarr = di.GetFiles("*.xml");
 		FileInfo [] fiarr2 = di.GetFiles("*.png");
+		// GetFiles gives no order on every file system; sorting by name pairs each xml with its png.
+		System.Array.Sort(fiarr, (a, b) => string.CompareOrdinal(a.Name, b.Name));
+		System.Array.Sort(fiarr2, (a, b) => string.CompareOrdinal(a.Name, b.Name));
 
 		// Reversing the arrays relies on GetFiles returning names in ascending order and on file
 		// names sorting by date, so the newest log comes first. The xml and png arrays must stay
@@ -1119,7 +1126,7 @@ public partial class IntroGUI : MonoBehaviour
 	
 			GUI.DrawTexture(RandLeftRect, Rand);
 			//Right Dark
-			Rect RandRightRect = new Rect((Screen.width/2+ShipSelectionBG.width/2), (Screen.height/2-ShipSelectionBG.height/2), (Screen.width/2-ShipSelectionBG.height/2), Rand.height);
+			Rect RandRightRect = new Rect((Screen.width/2+ShipSelectionBG.width/2), (Screen.height/2-ShipSelectionBG.height/2), (Screen.width/2-ShipSelectionBG.width/2), Rand.height);
 			GUI.DrawTexture(RandRightRect, Rand);
 			//Gradient Top
 			Rect VerlaufObenRect = new Rect(0, 0, Screen.width, (Screen.height/2-ShipSelectionBG.height/2));

@@ -10,13 +10,21 @@ public class LoadingScreenBehaviour : MonoBehaviour
 	public Texture2D orange_verlauf;
 	public bool isLoading = false;
 	public Values2Pass valpass;
+	// Seekarte -> Welt: die Karte deckt die 3200 x 3200 große Welt ab (eine Karte, kein Versatz)
+	public Vector3 upToSeaCorners = new Vector3(3200, 0, 3200);
+	public int xSeamaps = 1;
+	public int ySeamaps = 1;
+	public int NShash = 0;
+	public int WEhash = 0;
 	
 	void Start()
 	{
 		// Kept across scene loads so the chosen values and the loading screen survive the switch.
 		DontDestroyOnLoad(this);
 		isLoading = false;
-		valpass = new Values2Pass();
+		// IntroGUI.Start fills valpass before this runs; keep it.
+		if(valpass == null)
+			valpass = new Values2Pass();
 	}
 	
 	public Values2Pass getValues()

@@ -17,7 +17,9 @@ public enum LogEventType
 	/// <summary>
 	/// Raised by the speed-limit zone with the boat's x/z position.
 	/// </summary>
-	VelocityRestriction = 7
+	VelocityRestriction = 7,
+	WireContact		= 8,
+	GENERAL			= 9
 }
 
 struct ShortEventMessage

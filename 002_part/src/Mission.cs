@@ -7,7 +7,7 @@ public class Mission : MonoBehaviour
 	public AudioClip FinishSound;
 	public GUISkin BlueSkin;
 	
-	protected Rect BriefingWindowRect;
+	protected Rect BriefingWindowRect = new Rect(10, 60, 300, 205);
 	protected PlayStateGUI PSGUI;
 	protected Transform Tcheckpoint, CheckpointArrow;
 	public GameObject[] Checkpoints;

@@ -118,6 +118,17 @@ public class MotorBoat : Ship
         yield break;
     }
 
+    /// <summary>
+    /// Sent by PlayStateGUI when the wave height changes: puts the boat back on the new surface as
+    /// Start does, at rest.
+    /// </summary>
+    public void resetPosition()
+    {
+        this.myRigidbody.position = new Vector3(this.myTransform.position.x, 10 + waterObject.getWaterGrid().GetHeightAtPosition(new Vector2(this.myTransform.position.x, this.myTransform.position.z)) - (this.waterPatches[0] as WaterPhysicsPatch).locPos.y, this.myTransform.position.z);
+        this.myRigidbody.velocity = Vector3.zero;
+        this.myRigidbody.angularVelocity = Vector3.zero;
+    }
+
     public void ignoreSteer(bool val)
     {
         this._ignoreSteer = val;

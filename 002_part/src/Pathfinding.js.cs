@@ -13,6 +13,13 @@ public class Pathfinding : MonoBehaviour
 	
 	public ArrayList nodes = new ArrayList();
 	
+	// The graph and the "Respawn" points must exist before any agent's Start looks for them.
+	void Awake()
+	{
+		createNodes();
+		UpdateEdges();
+	}
+	
 	void createNodes()
 	{
 		RaycastHit hit = new RaycastHit();

@@ -69,13 +69,13 @@ public partial class PlayStateGUI : MonoBehaviour {
 	
 	
 	//Rects for the Windows
-	private Rect chartWindowRect;
-	private Rect chartWindowRectMax;
-	private Rect condWindowRect;
-	private Rect AnlegePanelRect;
-	private Rect infoWindowRect;
-	private Rect messageWindowRect;
-	private Rect NAmessageWindowRect;
+	private Rect chartWindowRect = new Rect(10, 60, 266, 345); //256 px map plus icon bar
+	private Rect chartWindowRectMax = new Rect(10, 60, 522, 601); //512 px map plus icon bar
+	private Rect condWindowRect = new Rect(290, 60, 265, 310);
+	private Rect AnlegePanelRect = new Rect(570, 60, 240, 165);
+	private Rect infoWindowRect = new Rect(825, 60, 265, 205);
+	private Rect messageWindowRect = new Rect(500, 460, 280, 100);
+	private Rect NAmessageWindowRect = new Rect(500, 455, 280, 110);
 	private Rect[] rectsToClamp; //array of rects to fix position on screen (needed for windows beginning off screen)
 	
 	
@@ -445,7 +445,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 		currentTrip.playerShipType = _Player.currentShip; //set player type for current trip
 		currentTrip.Events = new ArrayList(); //setup events for current trip
 		
-		currentTrip.Events.Add(new EventMessage(Time.timeSinceLevelLoad, getGUIText(41), LogEventType.Start, new Vector2(target.transform.position.x,target.transform.position.z))); //first entry for Logbook at start
+		currentTrip.Events.Add(new EventMessage(Time.timeSinceLevelLoad, getGUIText(41), LogEventType.StartLevel, new Vector2(target.transform.position.x,target.transform.position.z))); //first entry for Logbook at start
 		
 		// This array gets copies of the Rect values as they are now. Later changes to the window
 		// rect fields do not show up in it.
@@ -474,7 +474,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 			rot += 360;
 		
 		if(Mathf.Abs(rot-oldTargetRot)>10){
-			currentTrip.Events.Add(new EventMessage(Time.timeSinceLevelLoad, getGUIText(40) + rot.ToString("f0") + "°", LogEventType.Course, new Vector2(target.transform.position.x,target.transform.position.z)));
+			currentTrip.Events.Add(new EventMessage(Time.timeSinceLevelLoad, getGUIText(40) + rot.ToString("f0") + "°", LogEventType.ChangeCourse, new Vector2(target.transform.position.x,target.transform.position.z)));
 		}
 		
 		// Distance is the sum of straight-line steps between samples five seconds apart. Curves
@@ -1347,7 +1347,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 			filename = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments) + "/SeamulatorUserData/XML/" + tripNameCore + tripName + ".xml";
 		}
 		// The end event is appended before serializing, so the saved log always closes with End.
-		currentTrip.Events.Add(new EventMessage(Time.timeSinceLevelLoad, getGUIText(42) , LogEventType.End, new Vector2(target.transform.position.x,target.transform.position.z))); //Eventmessage which is "trip ended"
+		currentTrip.Events.Add(new EventMessage(Time.timeSinceLevelLoad, getGUIText(42) , LogEventType.StopLevel, new Vector2(target.transform.position.x,target.transform.position.z))); //Eventmessage which is "trip ended"
 		
 		TextWriter textWriter = new StreamWriter(filename);
 		XmlWriter xmlWriter = XmlWriter.Create(textWriter);

@@ -5,12 +5,15 @@ public class RadarBehaviour : MonoBehaviour
 	public Texture2D radarHits;
 	public int lastRotationDegree;
 	private RaycastHit hitInfo;
-	private Color[] colorBlock;
+	private Color[] colorBlock = new Color[16]; //one 4 x 4 block of hit pixels
 	
 	public void setRadar (bool val) 
 	{
 		if (val == true)
 		{
+			// Hits are drawn in green on the grey the sweep clears to.
+			for (int i = 0; i < colorBlock.Length; i++)
+				colorBlock[i] = Color.green;
 			// Steps one degree per call, so a full sweep takes about 360 × 0.0027 ≈ 1 s; pixels
 			// are uploaded only every 0.25 s.
 			InvokeRepeating("updateRadar", 0, 0.0027f);

@@ -1053,6 +1053,13 @@ public class SailBoat : Ship {
 		return (waterPatches[0] as WaterPhysicsPatch).locPos.y;
 	}
 	
+	// Sent by PlayStateGUI when the wave height changes: back on the new surface as in Start, at rest.
+	public void resetPosition() {
+		myRigidbody.position = new Vector3(myTransform.position.x, 10f - - waterObject.getWaterGrid().GetHeightAtPosition(new Vector2(myTransform.position.x, myTransform.position.z)) - getWaterPatchOffset(), myTransform.position.z);
+		myRigidbody.velocity = Vector3.zero;
+		myRigidbody.angularVelocity = Vector3.zero;
+	}
+	
 	// Proxy
 	public void ignoreSteer(bool val) {
 		this._ignoreSteer = val;

@@ -11,7 +11,20 @@ public class VelocityRestriction : MonoBehaviour
 	public Transform[] polyTransforms;
 	private Transform target;
 	
+	void Start(){
+		PSGUI = GameObject.Find("RootObject").GetComponent(typeof(PlayStateGUI)) as PlayStateGUI;
+		target = GameObject.FindWithTag("Player").transform;
+		// The zone is the polygon of the corner transforms' x and z.
+		polyPoints = new Vector2[polyTransforms.Length];
+		for(int i = 0; i < polyTransforms.Length; i++)
+			polyPoints[i] = new Vector2(polyTransforms[i].position.x, polyTransforms[i].position.z);
+		InvokeRepeating("checkVelocity", 1, 2);
+	}
+	
 	private void checkVelocity(){
+		// Looked up again when missing, as the player's boat is replaced on restarts.
+		if(target == null)
+			target = GameObject.FindWithTag("Player").transform;
 		if(SeamulatorUtilities.isInsidePoly(polyPoints, target)){
 			
 			Vector3 realVelocity = target.rigidbody.velocity;

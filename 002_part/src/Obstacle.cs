@@ -1,0 +1,6 @@
+/// <summary>
+/// An entry of NPCShipController's obstacle list; it carries no data of its own.
+/// </summary>
+public class Obstacle
+{
+}
