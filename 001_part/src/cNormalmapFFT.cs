@@ -62,14 +62,14 @@ public class cNormalmapFFT : iNormalmap
 			{
 				float num2 = ((float)(-(float)this.resolution) * 0.5f + (float)j) * (3.14159274f / this.heightmap.GetGridResolution());
 				ComplexF complexF = fourierHeightMapData[i * this.resolution + j];
-				// Multiplying by the wave number and conjugating gives the slope spectrum for this
-				// axis.
-				float re = complexF.Re * num;
-				float im = -complexF.Im * num;
+				// Multiplying by i times the wave number gives the slope spectrum for this axis; the
+				// sign matches the inverse FFT's, so the normals lean downhill.
+				float re = complexF.Im * num;
+				float im = -complexF.Re * num;
 				this.x_slope[i * this.resolution + j].Re = re;
 				this.x_slope[i * this.resolution + j].Im = im;
-				re = complexF.Re * num2;
-				im = -complexF.Im * num2;
+				re = complexF.Im * num2;
+				im = -complexF.Re * num2;
 				this.z_slope[i * this.resolution + j].Re = re;
 				this.z_slope[i * this.resolution + j].Im = im;
 			}
