@@ -19,6 +19,7 @@ public static partial class Scenes
 	public static void Register()
 	{
 		Host.RegisterScene(0, "IntroGUI", BuildMenu);
+		RegisterLevels();
 	}
 
 	/// <summary>A blank placeholder texture of the given size.</summary>

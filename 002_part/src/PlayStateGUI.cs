@@ -269,7 +269,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 			// With waypoints, the player starts on waypoint 0 facing identity rotation, and the
 			// marker goes to waypoint 1. With exactly two waypoints, waypoint 1 is also the last
 			// one, so it is shown red.
-			if(passedValues.waypoints != null){ //execute if it is a normal checkpoint trip => normal waypoints
+			if(passedValues.waypoints != null && passedValues.waypoints.Count > 1){ //execute if it is a normal checkpoint trip => normal waypoints
 				Waypoint wp = (Waypoint)passedValues.waypoints[0];
 				_Player.reset(checkpointMode,wp.Pos, Quaternion.identity); //reset player according to current position and rotationold
 				wp = (Waypoint)passedValues.waypoints[1];

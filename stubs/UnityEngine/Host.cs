@@ -36,7 +36,7 @@ namespace UnityEngine
 			foreach (GameObject g in GameObject.all.ToArray()) g.DestroyNow();
 			GameObject.all.Clear();
 			pendingDestroys.Clear(); timedDestroys.Clear(); pendingLevel = -1; quitRequested = false;
-			Time.Reset(); Input.Reset(); GUI.Reset(); Physics.Reset(); Debug.logged.Clear();
+			Time.Reset(); Input.Reset(); GUI.Reset(); Physics.Reset(); Debug.logged.Clear(); exceptions.Clear();
 			fixedAccumulator = 0f;
 			Random.seed = 0;
 			RenderSettings.Reset();
@@ -56,6 +56,9 @@ namespace UnityEngine
 			Build(scene.Value);
 		}
 
+		/// <summary>The exceptions the scripts threw (each was logged and the frame went on).</summary>
+		public static readonly List<Exception> exceptions = new List<Exception>();
+
 		internal static int building;
 		internal static readonly List<Component> built = new List<Component>();
 		/// <summary>Runs a scene or prefab builder; like a loaded scene, its components wake (Awake, OnEnable) once all of it stands.</summary>
@@ -67,7 +70,11 @@ namespace UnityEngine
 			if (building > 0) return;
 			Component[] all = built.ToArray();
 			built.Clear();
+			int queued = pendingDestroys.Count;
 			foreach (Component c in all) if (!c.destroyed && c.gameObject.isActive) Enable(c);
+			// What waking destroys is gone before the first frame, so such a component never starts.
+			foreach (Object o in pendingDestroys.GetRange(queued, pendingDestroys.Count - queued)) o.DestroyNow();
+			pendingDestroys.RemoveRange(queued, pendingDestroys.Count - queued);
 		}
 		internal static void Enable(Component c)
 		{
@@ -227,7 +234,13 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new object[] { arg } : null;
 			object r;
 			try { r = m.Invoke(c, args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			catch (TargetInvocationException e)
+			{
+				// Like Unity: the exception is logged and the frame goes on.
+				exceptions.Add(e.InnerException);
+				Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+				return true;
+			}
 			IEnumerator routine = r as IEnumerator;
 			if (routine != null && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine(routine);
 			return true;

@@ -161,12 +161,23 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		internal bool Live { get { return !destroyed && isEnabled && gameObject.isActive && !gameObject.destroyed; } }
+		/// <summary>Enabled, and its object and every parent active and not destroyed.</summary>
+		internal bool Live
+		{
+			get
+			{
+				if (destroyed || !isEnabled) return false;
+				for (Transform t = transform; t != null; t = t.parent) if (!t.gameObject.isActive || t.gameObject.destroyed) return false;
+				return true;
+			}
+		}
 		internal virtual bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
 		{
 			hit = new RaycastHit();
 			float d;
-			if (!bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
+			Bounds b = bounds;
+			// Like Unity, a ray that starts inside a collider does not hit it.
+			if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > maxDistance) return false;
 			hit.distance = d; hit.point = ray.GetPoint(d); hit.collider = this; hit.normal = -ray.direction;
 			return true;
 		}
