@@ -8,6 +8,12 @@ public static partial class Scenes
 {
 	static readonly string[] LevelNames = { "Hafen", "OffeneSee", "Kueste" };
 
+	// The parts of a level that other files of the start program build (each optional).
+	static partial void BuildHarbour(int level);	// mooring points
+	static partial void BuildRules(int level);		// the mission object (level 1); speed zone, buoy gate, level limit
+	static partial void BuildTraffic(int level);	// NPC parents, spawn and way points, water plane
+	static partial void RegisterTraffic();			// the NPC boat, node and respawn prefabs
+
 	static void RegisterLevels()
 	{
 		for (int i = 1; i <= 3; i++)
@@ -16,6 +22,7 @@ public static partial class Scenes
 			Host.RegisterScene(level, LevelNames[level - 1], () => BuildLevel(level));
 		}
 		RegisterBoats();
+		RegisterTraffic();
 	}
 
 	static AudioClip[] Clips(string name, int count)
@@ -72,8 +79,11 @@ public static partial class Scenes
 		GameObject boat = BuildMotorBoat();
 		boat.transform.position = new Vector3(1600f, 10f, 1600f);
 
+		// The sea floor lies at 0 (the water at 10); a strip of land 20 high runs along the west edge (x = 0).
 		GameObject ground = new GameObject("Terrain");
-		ground.AddComponent(typeof(Terrain));
+		Terrain terrain = (Terrain)ground.AddComponent(typeof(Terrain));
+		terrain.terrainData.heights = new float[17, 17];
+		for (int j = 0; j < 17; j++) terrain.terrainData.heights[0, j] = 20f;
 		ground.AddComponent(typeof(TerrainCollider));
 
 		GameObject water = new GameObject("WaterObject");
@@ -93,5 +103,9 @@ public static partial class Scenes
 
 		psgui.WeatherSystem = (AthmosphereBehaviour)BuildWeatherSystem().GetComponent(typeof(AthmosphereBehaviour));
 		BuildRainEmitter();
+		BuildHarbour(level);
+		BuildRules(level);
+		BuildTraffic(level);
+		BuildScenery();
 	}
 }
