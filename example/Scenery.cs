@@ -18,7 +18,7 @@ public static partial class Scenes
 		return m;
 	}
 
-	static GameObject Part(string name, Transform parent, Vector3 localPosition, Mesh mesh, Material material)
+	static GameObject MeshPart(string name, Transform parent, Vector3 localPosition, Mesh mesh, Material material)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent;
@@ -56,12 +56,12 @@ public static partial class Scenes
 		Material wall = new Material(), roof = new Material();
 		wall.name = "Wall";
 		roof.name = "Roof";
-		Part("Part0", combine.transform, new Vector3(0, 0, 0), Quad("Part0", 4), wall);
-		Part("Part1", combine.transform, new Vector3(5, 0, 0), Quad("Part1", 4), wall);
-		Part("Part2", combine.transform, new Vector3(0, 3, 0), Quad("Part2", 6), roof);
+		MeshPart("Part0", combine.transform, new Vector3(0, 0, 0), Quad("Part0", 4), wall);
+		MeshPart("Part1", combine.transform, new Vector3(5, 0, 0), Quad("Part1", 4), wall);
+		MeshPart("Part2", combine.transform, new Vector3(0, 3, 0), Quad("Part2", 6), roof);
 
 		GameObject beacon = new GameObject("Festfeuer");
-		beacon.transform.position = new Vector3(1600, 12, 1640);
+		beacon.transform.position = new Vector3(1600, 12, 1560);
 		FestfeuerBehaviour feuer = (FestfeuerBehaviour)beacon.AddComponent(typeof(FestfeuerBehaviour));
 		feuer.mInterval = 0.5f;
 		feuer.Blink = "..-";
@@ -100,7 +100,7 @@ public static partial class Scenes
 		((ShakeyCamera)shakey.AddComponent(typeof(ShakeyCamera))).target = beacon.transform;
 
 		GameObject turn = new GameObject("TurnCamera");
-		turn.transform.position = new Vector3(1600, 30, 1560);
+		turn.transform.position = new Vector3(1640, 30, 1640);
 		turn.AddComponent(typeof(Camera));
 		turn.AddComponent(typeof(TurnCameraScript));
 	}

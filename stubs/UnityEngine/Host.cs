@@ -154,7 +154,12 @@ namespace UnityEngine
 		{
 			Time.BeginFrame(frameTime);
 			Input.BeginFrame();
-			foreach (MonoBehaviour m in Live()) if (!m.started && Alive(m)) { m.started = true; Call(m, "Start"); }
+			// Start for every enabled script not yet started, also for those created by another's Start.
+			for (bool more = true; more; )
+			{
+				more = false;
+				foreach (MonoBehaviour m in Live()) if (!m.started && Alive(m)) { m.started = true; more = true; Call(m, "Start"); }
+			}
 			fixedAccumulator += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
 			while (fixedAccumulator >= Time.fixedDeltaTime)

@@ -157,6 +157,7 @@ namespace UnityEngine
 		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
+			if (!isActive) return;	// like Unity, messages are not sent to inactive objects
 			bool received = false;
 			foreach (Component c in components.ToArray())
 				if (!c.destroyed && c is MonoBehaviour && Host.Call(c, method, value)) received = true;
