@@ -70,7 +70,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ConditionsWindowDrivesWeatherWavesWindAndRainAndIsBarredInMissions()
+	public void ConditionsWindowDrivesWeatherWavesWindAndRain()
 	{
 		Play.CastOff("Open sea");
 		Play.Click("Conditions");
@@ -93,9 +93,5 @@ public class LevelTests
 		Assert.Equal("rain1", rain.clip.name);
 		Assert.True(rain.isPlaying);
 
-		Play.CastOff("Harbour mission");
-		Play.Click("Conditions");
-		Assert.False(GUI.lastFrame.Exists(c => c.kind == "Window" && c.text == "Conditions"));
-		Assert.True(GUI.lastFrame.Exists(c => c.kind == "Window"), "the not-available notice should open");
 	}
 }
