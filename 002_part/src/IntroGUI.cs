@@ -155,9 +155,7 @@ public partial class IntroGUI : MonoBehaviour
 		LSB.valpass.windPower = userSelectedWindpower;
 
 	
-		// SeaChartRect is in GUI coordinates but is tested against the bottom-origin mouse
-		// position, so the hit area only lines up when the chart sits vertically centred.
-		if(SeaChartRect.Contains(Input.mousePosition)&&(waypointsLoad==false))
+		if(SeaChartRect.Contains(new Vector2(Input.mousePosition.x, Screen.height-Input.mousePosition.y))&&(waypointsLoad==false))
 		{
 			Vector2 tempMousePos = Input.mousePosition;
 			//Coordinatesystemconversion
@@ -1058,7 +1056,7 @@ public partial class IntroGUI : MonoBehaviour
 			}
 
 
-			if(SeaChartRect.Contains(Input.mousePosition)&&(waypointsLoad==false)&&(showDragCursor==false))
+			if(SeaChartRect.Contains(new Vector2(Input.mousePosition.x, Screen.height-Input.mousePosition.y))&&(waypointsLoad==false)&&(showDragCursor==false))
 			{
 				// The system cursor is hidden while hovering the chart and a replacement icon is
 				// drawn at the mouse position. Update shows the cursor again outside the chart.
