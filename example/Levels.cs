@@ -70,7 +70,10 @@ public static partial class Scenes
 
 		GameObject checkpoint = Part(root.transform, "Checkpoint", Vector3.zero);
 		checkpoint.transform.localScale = new Vector3(10f, 10f, 10f);
-		((BoxCollider)checkpoint.AddComponent(typeof(BoxCollider))).isTrigger = true;
+		// Waypoints lie at y = 0 (the chart gives x and z) and the boat floats at 10: the marker's box reaches the water.
+		BoxCollider marker = (BoxCollider)checkpoint.AddComponent(typeof(BoxCollider));
+		marker.size = new Vector3(1f, 4f, 1f);
+		marker.isTrigger = true;
 		checkpoint.AddComponent(typeof(CheckpointBehaviour));
 
 		GameObject player = new GameObject("PlayerObject");
@@ -98,7 +101,8 @@ public static partial class Scenes
 		map.transform.position = new Vector3(1600f, 500f, 1600f);
 		map.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 
-		GameObject route = Part(null, "RouteObject", new Vector3(1600f, 0f, 1600f));
+		// Under RootObject, so it hears "shipSwapped" and follows the new boat after a restart.
+		GameObject route = Part(root.transform, "RouteObject", new Vector3(1600f, 0f, 1600f));
 		route.AddComponent(typeof(RouteBehaviour));
 
 		psgui.WeatherSystem = (AthmosphereBehaviour)BuildWeatherSystem().GetComponent(typeof(AthmosphereBehaviour));

@@ -70,7 +70,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ConditionsWindowDrivesWeatherWavesWindAndRain()
+	public void ConditionsWindowDrivesWeatherWavesWindAndRainAndIsBarredInMissions()
 	{
 		Play.CastOff("Open sea");
 		Play.Click("Conditions");
@@ -92,6 +92,11 @@ public class LevelTests
 		Assert.True(GameObject.Find("RainEmitter").particleEmitter.emit);
 		Assert.Equal("rain1", rain.clip.name);
 		Assert.True(rain.isPlaying);
+
+		Play.CastOff("Harbour mission");
+		Play.Click("Conditions");
+		Assert.False(GUI.lastFrame.Exists(c => c.kind == "Window" && c.text == "Conditions"));
+		Assert.True(GUI.lastFrame.Exists(c => c.kind == "Window"), "the not-available notice should open");
 
 	}
 }

@@ -336,9 +336,8 @@ public class AIAgent_FlockPursuit : MonoBehaviour
         currentSpeed = Mathf.Min(maxSpeed, maxSpeed - maxSpeed * (rotationChange / 5));
         currentSpeed *= 0.5f;
 
-        // Tilts toward the water normal. Because this slerps toward the pure normal rotation, it
-        // also pulls the heading toward world forward.
-        myRigidbody.MoveRotation(Quaternion.Slerp(newRot, Surf_normAlign, Time.deltaTime * normalAmount));
+        // Tilts toward the water normal, keeping the heading.
+        myRigidbody.MoveRotation(Quaternion.Slerp(newRot, newRot * Surf_normAlign, Time.deltaTime * normalAmount));
       
         return 0;
     }

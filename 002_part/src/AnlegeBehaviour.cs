@@ -54,6 +54,7 @@ public class AnlegeBehaviour : MonoBehaviour {
 			}
 			else {
 				go.transform.Find("Capsule").renderer.enabled = false;
+				currentMarkupObjects.Remove(go);
 			}
 		}
 	}

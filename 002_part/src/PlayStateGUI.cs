@@ -946,8 +946,8 @@ public partial class PlayStateGUI : MonoBehaviour {
 						new GUIContent("", getGUIText(21)),GUI.skin.customStyles[20])){ //binoculars button
 					_Player.currentView = PlayerViews.Cockpit;
 					target.SendMessage("showShip",false);
-					setBinocularsActive(true);
 					target.SendMessage("showMainView");
+					setBinocularsActive(true);
 					drawViewsPanel = false;
 				}
 
@@ -979,8 +979,8 @@ public partial class PlayStateGUI : MonoBehaviour {
 						new GUIContent("", getGUIText(21)),GUI.skin.customStyles[20])){
 					_Player.currentView = PlayerViews.Cockpit;
 					target.SendMessage("showShip",false);
-					setBinocularsActive(true);
 					target.SendMessage("showMainView");
+					setBinocularsActive(true);
 					drawViewsPanel = false;
 				}
 
@@ -1093,6 +1093,10 @@ public partial class PlayStateGUI : MonoBehaviour {
 			Tcheckpoint.position = checkpoint;
 			Tcheckpoint.renderer.enabled = true;
 			Tcheckpoint.gameObject.active = true;
+			Tcheckpoint.renderer.material.color = new Color(1f, 0.7647059f, 0.1764706f);
+			if(currentCheckpointIndex == passedValues.waypoints.Count-1){
+				Tcheckpoint.renderer.material.color = Color.red;
+			}
 			gameObject.BroadcastMessage("resetTarget");
 			showMessageWindow = false;
 			gamePaused = false;

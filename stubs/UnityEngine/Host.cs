@@ -121,10 +121,12 @@ namespace UnityEngine
 			Click(r.x + r.width / 2f, r.y + r.height / 2f);
 			return true;
 		}
-		/// <summary>Presses the left button at one GUI point, moves to another over five frames, and releases it.</summary>
+		/// <summary>Moves the mouse to one GUI point (a frame, so the press sees no jump in the mouse axes), presses the
+		/// left button there, moves to another over five frames, and releases it.</summary>
 		public static void Drag(float x1, float y1, float x2, float y2)
 		{
 			Input.SetMousePosition(x1, y1);
+			Step(1);
 			Input.SetMouseButton(0, true);
 			Step(1);
 			for (int i = 1; i <= 5; i++) { Input.SetMousePosition(x1 + (x2 - x1) * i / 5f, y1 + (y2 - y1) * i / 5f); Step(1); }

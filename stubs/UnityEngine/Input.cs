@@ -1,5 +1,6 @@
 // A plain stand-in for the Unity engine: input driven by the host (keys by name or KeyCode, mouse buttons,
-// mouse position with its origin bottom-left, axes), and OnMouseDown/OnMouseUp on the collider under the mouse.
+// mouse position with its origin bottom-left, axes), and OnMouseDown/OnMouseUp on the collider under the mouse
+// (on its rigidbody's object when it has one).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -59,7 +60,8 @@ namespace UnityEngine
 			{
 				RaycastHit hit;
 				Camera cam = Camera.main;
-				mouseDownObject = cam != null && Physics.Raycast(cam.ScreenPointToRay(mousePosition), out hit, Mathf.Infinity) ? hit.collider.gameObject : null;
+				// Like Unity, a collider that belongs to a rigidbody sends the messages to the rigidbody's object.
+				mouseDownObject = cam != null && Physics.Raycast(cam.ScreenPointToRay(mousePosition), out hit, Mathf.Infinity) ? (hit.rigidbody != null ? hit.rigidbody.gameObject : hit.collider.gameObject) : null;
 				if (mouseDownObject != null) mouseDownObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
 			}
 			if (GetMouseButtonUp(0) && mouseDownObject != null)

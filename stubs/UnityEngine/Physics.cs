@@ -1,6 +1,7 @@
 // A plain stand-in for the Unity engine: a small physics step. Rigidbodies integrate their forces once a
-// fixed step; colliders are axis-aligned world boxes; triggers and collisions are found by overlap; joints and
-// constant forces are plain values whose force is applied. It is not a physics engine.
+// fixed step; colliders touch as axis-aligned world boxes (rays meet their turned boxes); triggers and
+// collisions are found by overlap; joints and constant forces are plain values whose force is applied.
+// It is not a physics engine.
 using System;
 using System.Collections.Generic;
 
@@ -175,10 +176,14 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float d;
-			Bounds b = bounds;
-			// Like Unity, a ray that starts inside a collider does not hit it.
-			if (b.Contains(ray.origin) || !b.IntersectRay(ray, out d) || d > maxDistance) return false;
-			hit.distance = d; hit.point = ray.GetPoint(d); hit.collider = this; hit.normal = -ray.direction;
+			// Like Unity, the ray meets the collider's own turned and scaled box, and one that starts inside it does not hit it.
+			Ray local = new Ray(transform.worldToLocalMatrix.MultiplyPoint3x4(ray.origin), transform.worldToLocalMatrix.MultiplyVector(ray.direction));
+			Bounds b = LocalBounds;
+			if (b.Contains(local.origin) || !b.IntersectRay(local, out d)) return false;
+			hit.point = transform.localToWorldMatrix.MultiplyPoint3x4(local.GetPoint(d));
+			hit.distance = Vector3.Distance(ray.origin, hit.point);
+			if (hit.distance > maxDistance) return false;
+			hit.collider = this; hit.normal = -ray.direction;
 			return true;
 		}
 		internal virtual bool Overlaps(Collider other) { return bounds.Intersects(other.bounds); }
@@ -223,12 +228,15 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float step = 1f, limit = Mathf.Min(maxDistance, 10000f);
+			Terrain ground = Ground;
+			Bounds b = bounds;
+			Vector3 lo = b.min, hi = b.max;
+			float baseY = transform.position.y;
 			for (float d = 0f; d <= limit; d += step)
 			{
 				Vector3 p = ray.GetPoint(d);
-				Bounds b = bounds;
-				if (p.x < b.min.x || p.z < b.min.z || p.x > b.max.x || p.z > b.max.z) continue;
-				if (p.y <= Ground.SampleHeight(p) + transform.position.y)
+				if (p.x < lo.x || p.z < lo.z || p.x > hi.x || p.z > hi.z) continue;
+				if (p.y <= ground.SampleHeight(p) + baseY)
 				{
 					hit.distance = d; hit.point = p; hit.collider = this; hit.normal = Vector3.up;
 					return true;

@@ -1,0 +1,85 @@
+// The traffic parts of a level as NPCShipController, the AI agents and Pathfinding look them up: "NPCs" (the
+// spawned boats' parent), "SpawnPoints" (the respawn points' parent), "WayPoints" with Pathfinding (tag
+// "pathfinding") and "WaterPlane", a trigger plane just above the flat sea floor. Pathfinding takes a cell for water
+// where its ray from above meets the plane (at or below the water level, 10) before land or anything standing in the
+// water, and the pursuers take the ground for a shore where their ray meets the terrain first; lying under the boats,
+// the plane leaves their contacts and the HUD's depth ray (boat to ground) as they were. It covers a strip from
+// x 1350 to 1850 and z 1350 to the north edge: a node on each 100 m cell of it (few, so the graph builds fast),
+// respawn points on its edge row, and the pursuers keep to it. The prefabs: the five NPC boats the controller
+// picks from, each with a pursuing agent, the A* node and the respawn point.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static readonly string[] NPCBoatNames = { "Bert450ForPrefab", "BMB37Prefab", "SeglerKleinPrefab", "SeglerGrossPrefab", "InnenborderPrefab" };
+
+	static partial void RegisterTraffic()
+	{
+		foreach (string n in NPCBoatNames)
+		{
+			string name = n;
+			Host.RegisterPrefab("Prefabs/" + name, () => BuildPursuer(name));
+		}
+		Host.RegisterPrefab("Prefabs/AstarNode", () => Tagged("AstarNode", "AstarNode", typeof(Node)));
+		Host.RegisterPrefab("Prefabs/RespawnPoint", () => Tagged("RespawnPoint", "Respawn"));
+	}
+
+	static partial void BuildTraffic(int level)
+	{
+		new GameObject("NPCs");
+		new GameObject("SpawnPoints");
+
+		GameObject water = new GameObject("WaterPlane");
+		water.transform.position = new Vector3(0f, 0.001f, 0f);
+		BoxCollider plane = (BoxCollider)water.AddComponent(typeof(BoxCollider));
+		plane.center = new Vector3(1600f, 0f, 2250f);
+		plane.size = new Vector3(500f, 0f, 1800f);
+		plane.isTrigger = true;
+
+		Tagged("WayPoints", "pathfinding", typeof(Pathfinding));
+	}
+
+	/// <summary>An empty object with a tag and components (no collider: node rays must pass it).</summary>
+	static GameObject Tagged(string name, string tag, params System.Type[] types)
+	{
+		GameObject g = new GameObject(name, types);
+		g.tag = tag;
+		return g;
+	}
+
+	/// <summary>An NPC hull as the agents look it up: rigidbody (no gravity; the agents move it), box, renderer,
+	/// engine sound and the spray emitter tagged "EngineSpume". The agent is added by the caller.</summary>
+	public static GameObject BuildNPCBoat(string name)
+	{
+		GameObject boat = Part(null, name, Vector3.zero);
+		Rigidbody body = (Rigidbody)boat.AddComponent(typeof(Rigidbody));
+		body.mass = 3000f;
+		body.useGravity = false;
+		((BoxCollider)boat.AddComponent(typeof(BoxCollider))).size = new Vector3(2.5f, 1.5f, 6f);
+		AudioSource engine = (AudioSource)boat.AddComponent(typeof(AudioSource));
+		engine.clip = Clip("npcEngine");
+		engine.loop = true;
+		GameObject spume = Part(boat.transform, "EngineSpume", new Vector3(0f, -0.5f, -3f));
+		spume.tag = "EngineSpume";
+		spume.AddComponent(typeof(ParticleEmitter));
+		return boat;
+	}
+
+	/// <summary>A boat of the controller: it comes up near the player, seeks points around it, evades, leaves.</summary>
+	static GameObject BuildPursuer(string name)
+	{
+		GameObject boat = BuildNPCBoat(name);
+		AIAgent_FlockPursuit agent = (AIAgent_FlockPursuit)boat.AddComponent(typeof(AIAgent_FlockPursuit));
+		agent.maxSpeed = 0.4f;
+		agent.stopRadius = 20f;
+		agent.rotationSpeed = 1f;
+		agent.deceleration = 2f;
+		agent.collisionSphereRadius = 10f;
+		agent.seperationAngle = 0.5f;
+		agent.normalAmount = 0.5f;
+		agent._drag = 1f;
+		agent._angularDrag = 1f;
+		agent.MaterialPool = new Material[] { new Material(), new Material() };
+		return boat;
+	}
+}

@@ -1,0 +1,219 @@
+// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a boat on its routes.
+using System;
+using UnityEngine;
+using Xunit;
+
+public class TrafficTests
+{
+	/// <summary>A level loaded as from the menu, with the traffic density of the conditions page.</summary>
+	static void Level(int level, int density)
+	{
+		Play.Load(0);
+		GameObject loading = new GameObject("LoadingObject");
+		LoadingScreenBehaviour screen = (LoadingScreenBehaviour)loading.AddComponent(typeof(LoadingScreenBehaviour));
+		screen.valpass = new Values2Pass();
+		screen.valpass.trafficDensity = density;
+		UnityEngine.Object.DontDestroyOnLoad(loading);
+		Host.LoadScene(level);
+		Host.Step(2);
+	}
+
+	/// <summary>Runs frames of 0.1 s until the game time reaches t or the condition holds.</summary>
+	static void Until(float t, Func<bool> done = null)
+	{
+		Host.frameTime = 0.1f;
+		try { while (Time.time < t && (done == null || !done())) Host.Step(1); }
+		finally { Host.frameTime = 0.02f; }
+	}
+
+	static float Flat(Vector3 a, Vector3 b) { return new Vector2(a.x - b.x, a.z - b.z).magnitude; }
+
+	[Fact]
+	public void ControllerSpawnsTheChosenDensityAndAddsOneBoatEveryFiveSecondsWhileBelowIt()
+	{
+		Level(2, 2);
+		Transform npcs = GameObject.Find("NPCs").transform;
+		Assert.Equal(2, npcs.childCount);
+		// Both boats are put beyond 30 stop radii of the player: their distance check removes them at 3 s.
+		foreach (Transform boat in npcs) boat.position += new Vector3(0f, 0f, -1000f);
+		Until(4f);
+		Assert.Equal(0, npcs.childCount);
+		Until(6f);
+		Assert.Equal(1, npcs.childCount);
+		Until(11f);
+		Assert.Equal(2, npcs.childCount);
+		Until(16f);
+		Assert.Equal(2, npcs.childCount);
+	}
+
+	[Fact]
+	public void PursuerSeeksNearThePlayerEvadesInsideItsStopRadiusAndLeavesAfterItsRounds()
+	{
+		Level(2, 1);
+		AIAgent_FlockPursuit boat = (AIAgent_FlockPursuit)GameObject.Find("NPCs").transform.GetComponentInChildren(typeof(AIAgent_FlockPursuit));
+		Transform player = GameObject.FindWithTag("Player").transform;
+		// Between two rounds it is put 80 m north of the player: it heads back for a point near the player.
+		Until(10f, () => boat.evasionCount == 1);
+		boat.transform.position = player.position + new Vector3(0f, 0f, 80f);
+		boat.evasionCount = 9;		// its tenth round is the last
+		Until(Time.time + 10f, () => boat.evasionTime > 0f);
+		float near = Flat(boat.transform.position, player.position);
+		// Its points lie within (1 + 1.42) stop radii of the player, and it evades within one stop radius of them.
+		Assert.True(near < 3.5f * boat.stopRadius, "evades at " + near);
+		Until(Time.time + 2f);
+		Assert.True(Flat(boat.transform.position, player.position) > near + 5f);
+		Until(Time.time + 4f, () => boat.evasionCount == 10);
+		Assert.Equal(10, boat.evasionCount);
+		Until(Time.time + 7.5f, () => !boat);
+		Assert.False(boat);
+		Assert.Equal(0, GameObject.Find("NPCs").transform.childCount);
+		// The count went down with it: the controller sends a new boat at its next five-second check.
+		Until(Time.time + 5f, () => GameObject.Find("NPCs").transform.childCount == 1);
+		Assert.Equal(1, GameObject.Find("NPCs").transform.childCount);
+	}
+
+	[Fact]
+	public void RouteAgentPassesItsStationsInOrderAndStartsAgainAfterTheLast()
+	{
+		Level(2, 0);
+		AIAgent_Pedestrian ship = null;
+		GameObject[] stations = new GameObject[3];
+		Host.Build(() =>
+		{
+			for (int i = 0; i < 3; i++)
+			{
+				stations[i] = new GameObject("Station" + i);
+				stations[i].transform.position = new Vector3(1700f + 40f * (i & 1), 10f, 1800f + 40f * (i >> 1));
+			}
+			ship = (AIAgent_Pedestrian)Scenes.BuildNPCBoat("RouteShip").AddComponent(typeof(AIAgent_Pedestrian));
+			ship.PathObjects = stations;
+			ship.MaterialPool = new Material[] { new Material() };
+			ship.maxSpeed = 0.3f;
+			ship.stopRadius = 5f;
+			ship.rotationSpeed = 1f;
+			ship.collisionSphereRadius = 5f;
+			ship.StbCourseChange = Scenes.Clip("StbCourseChange");
+			ship.BbCourseChange = Scenes.Clip("BbCourseChange");
+		});
+		Host.Step(1);
+		Assert.Same(GameObject.Find("NPCs").transform, ship.transform.parent);
+		Assert.True(Flat(ship.transform.position, stations[0].transform.position) < 5f);
+		Assert.Equal(1, ship.currentPathStation);
+		Until(Time.time + 10f, () => ship.currentPathStation == 2);
+		Assert.True(Flat(ship.transform.position, stations[1].transform.position) < 10f);
+		Assert.Single(ship.audio.oneShots);
+		Until(Time.time + 10f, () => ship.currentPathStation == 1);
+		// Past the last station it is put back at the first and heads for the second again.
+		Assert.True(Flat(ship.transform.position, stations[0].transform.position) < 5f);
+		Assert.Single(ship.audio.oneShots);
+	}
+
+	static Node NodeAt(Pathfinding graph, float x, float z)
+	{
+		foreach (Node n in graph.nodes) if (n.transform.position.x == x && n.transform.position.z == z) return n;
+		return null;
+	}
+
+	static bool Linked(Node a, Node b)
+	{
+		foreach (Node.Edge e in a.edges) if (e.otherNode == b) return true;
+		return false;
+	}
+
+	[Fact]
+	public void GraphHasANodePerWaterCellJoinsVisibleNeighboursAndRoutesAlongItsEdges()
+	{
+		Level(2, 0);
+		Pathfinding graph = (Pathfinding)GameObject.Find("WayPoints").GetComponent(typeof(Pathfinding));
+		// A node on each 100 m cell where a ray from above meets the water plane first (x 1400..1800, z 1400..3100),
+		// none where the player's hull stood.
+		int cells = 0;
+		for (int x = 1300; x <= 1900; x += 100)
+			for (int z = 1300; z <= 3200; z += 100)
+			{
+				RaycastHit hit;
+				bool water = Physics.Raycast(new Vector3(x, 100f, z), -Vector3.up, out hit, 150f) && hit.collider.name == "WaterPlane";
+				Node node = NodeAt(graph, x, z);
+				Assert.True(water == (node != null), x + ", " + z);
+				if (water) { cells++; Assert.Equal(10f, node.transform.position.y); }
+			}
+		Assert.Equal(cells, graph.nodes.Count);
+		Assert.Null(NodeAt(graph, 1600f, 1600f));
+		// An open node is joined to its eight neighbours, one at the plane's side to five.
+		Node open = NodeAt(graph, 1500f, 2500f);
+		Assert.Equal(8, open.edges.Count);
+		foreach (Node.Edge e in open.edges)
+		{
+			Assert.InRange(open.distanceTo(e.otherNode), 100f, 141.5f);
+			Assert.Equal(open.distanceTo(e.otherNode), e.distance, 3);
+		}
+		Assert.Equal(5, NodeAt(graph, 1400f, 2500f).edges.Count);
+
+		// A wall across the water from the west side to x = 1740 hides the neighbours on either side of it.
+		Host.Build(() => ((BoxCollider)new GameObject("Wall").AddComponent(typeof(BoxCollider))).size = new Vector3(390f, 10f, 4f));
+		GameObject.Find("Wall").transform.position = new Vector3(1545f, 10f, 2250f);
+		graph.UpdateEdges();
+		Assert.False(Linked(NodeAt(graph, 1500f, 2200f), NodeAt(graph, 1500f, 2300f)));
+		Assert.False(Linked(NodeAt(graph, 1500f, 2300f), NodeAt(graph, 1500f, 2200f)));
+		Assert.True(Linked(NodeAt(graph, 1800f, 2200f), NodeAt(graph, 1800f, 2300f)));
+
+		// A route between two points runs from the node nearest the one to the node nearest the other along edges,
+		// round the wall's end; each point lies within 50 m of its node.
+		Vector3[] route = graph.pathfindWithPosition(new Vector3(1490f, 10f, 2010f), new Vector3(1510f, 10f, 2490f));
+		Node previous = null;
+		bool round = false;
+		for (int i = 0; i < route.Length; i++)
+		{
+			Node node = graph.findClosestNode(route[i]);
+			Assert.True(Flat(route[i], node.transform.position) < 50f);
+			if (i == 0) Assert.Same(NodeAt(graph, 1500f, 2000f), node);
+			else Assert.True(Linked(previous, node));
+			round |= node.transform.position.x == 1800f;
+			previous = node;
+		}
+		Assert.Same(NodeAt(graph, 1500f, 2500f), previous);
+		Assert.True(round);
+	}
+
+	[Fact]
+	public void SeekAndArriveBoatFollowsItsRouteStopByStopAndLeavesAtItsEnd()
+	{
+		Level(1, 0);
+		SeekAndArrive boat = null;
+		Host.Build(() =>
+		{
+			boat = (SeekAndArrive)Scenes.BuildNPCBoat("RouteBoat").AddComponent(typeof(SeekAndArrive));
+			boat.MaterialPool = new Material[] { new Material() };
+			boat.maxSpeed = 20f;
+			boat.stopRadius = 10f;
+			boat.rotationSpeed = 5f;
+			boat.deceleration = 1f;
+		});
+		UnityEngine.Random.seed = 4;		// a route of four points along the north edge
+		Host.Step(1);
+		Vector3[] route = boat.Path;
+		Assert.Equal(4, route.Length);
+		Pathfinding graph = (Pathfinding)GameObject.Find("WayPoints").GetComponent(typeof(Pathfinding));
+		// It starts at its start point, by a respawn point; its route runs from the node nearest that to the node
+		// nearest its end point.
+		Assert.Equal(boat.startPoint, boat.transform.position);
+		Assert.Contains(GameObject.FindGameObjectsWithTag("Respawn"), p => Flat(p.transform.position, boat.startPoint) < 10f);
+		Assert.Same(graph.findClosestNode(boat.startPoint), graph.findClosestNode(route[0]));
+		Assert.Same(graph.findClosestNode(boat.endPoint), graph.findClosestNode(route[route.Length - 1]));
+		int station = 1;
+		Assert.True(Flat(boat.stopPoint, route[station]) < 10f);
+		// Each next stop is set when it comes within the stop radius of the last.
+		while (boat && boat.Path == route && Time.time < 20f)
+		{
+			Vector3 stop = boat.stopPoint;
+			Until(Time.time + 20f, () => !boat || boat.stopPoint != stop);
+			if (!boat || boat.Path != route) break;
+			Assert.True(Flat(boat.transform.position, stop) < 10f);
+			station++;
+			Assert.True(Flat(boat.stopPoint, route[station]) < 10f);
+		}
+		Assert.Equal(route.Length - 1, station);
+		Until(Time.time + 20f, () => !boat);
+		Assert.False(boat);
+	}
+}
