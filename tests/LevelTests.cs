@@ -70,17 +70,13 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void ConditionsWindowDrivesWeatherWavesWindAndRainAndIsBarredInMissions()
+	public void ConditionsWindowDrivesWavesWindAndRainSoundsAndIsBarredInMissions()
 	{
 		Play.CastOff("Open sea");
 		Play.Click("Conditions");
 		WaterObjectAquatica water = (WaterObjectAquatica)GameObject.Find("WaterObject").GetComponent(typeof(WaterObjectAquatica));
-		AthmosphereBehaviour weather = (AthmosphereBehaviour)GameObject.Find("WeatherSystem").GetComponent(typeof(AthmosphereBehaviour));
 		AudioSource wind = GameObject.Find("WindSoundSource").audio, rain = GameObject.Find("RainSoundSource").audio;
-
-		Play.Slider(0, 0.5f);	// time of day 12
-		Host.Step(2);
-		Assert.Equal(12f, weather.hour, 0);
+		// The time of day and the rain emitter: WeatherTests.
 
 		Play.Slider(1, 5.2f / 7f);	// wind force 5: waves 1.5, the middle wind sound
 		Host.Step(2);
@@ -89,7 +85,6 @@ public class LevelTests
 
 		Play.Slider(3, 0.8f);	// heavy rain
 		Host.Step(2);
-		Assert.True(GameObject.Find("RainEmitter").particleEmitter.emit);
 		Assert.Equal("rain1", rain.clip.name);
 		Assert.True(rain.isPlaying);
 
@@ -97,6 +92,5 @@ public class LevelTests
 		Play.Click("Conditions");
 		Assert.False(GUI.lastFrame.Exists(c => c.kind == "Window" && c.text == "Conditions"));
 		Assert.True(GUI.lastFrame.Exists(c => c.kind == "Window"), "the not-available notice should open");
-
 	}
 }
