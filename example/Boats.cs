@@ -16,14 +16,20 @@ public static partial class Scenes
 	/// <summary>A child with a blank mesh renderer (a unit box mesh), at a local position.</summary>
 	public static GameObject Part(Transform parent, string name, Vector3 localPosition)
 	{
+		return Part(parent, name, localPosition, Box(1f), new Material());
+	}
+
+	/// <summary>A child with a mesh renderer showing the given mesh in the given material.</summary>
+	public static GameObject Part(Transform parent, string name, Vector3 localPosition, Mesh mesh, Material material)
+	{
 		GameObject g = new GameObject(name);
 		g.transform.parent = parent;
 		g.transform.localPosition = localPosition;
 		g.transform.localRotation = Quaternion.identity;
 		MeshFilter f = (MeshFilter)g.AddComponent(typeof(MeshFilter));
-		f.sharedMesh = Box(1f);
+		f.sharedMesh = mesh;
 		MeshRenderer r = (MeshRenderer)g.AddComponent(typeof(MeshRenderer));
-		r.sharedMaterial = new Material();
+		r.sharedMaterial = material;
 		return g;
 	}
 

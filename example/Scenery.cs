@@ -18,16 +18,6 @@ public static partial class Scenes
 		return m;
 	}
 
-	static GameObject MeshPart(string name, Transform parent, Vector3 localPosition, Mesh mesh, Material material)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = localPosition;
-		((MeshFilter)go.AddComponent(typeof(MeshFilter))).sharedMesh = mesh;
-		((MeshRenderer)go.AddComponent(typeof(MeshRenderer))).sharedMaterial = material;
-		return go;
-	}
-
 	/// <summary>One of each scenery helper, placed near the middle of the 3200 x 3200 world and clear of (1600, 10, 1600).</summary>
 	public static void BuildScenery()
 	{
@@ -56,9 +46,9 @@ public static partial class Scenes
 		Material wall = new Material(), roof = new Material();
 		wall.name = "Wall";
 		roof.name = "Roof";
-		MeshPart("Part0", combine.transform, new Vector3(0, 0, 0), Quad("Part0", 4), wall);
-		MeshPart("Part1", combine.transform, new Vector3(5, 0, 0), Quad("Part1", 4), wall);
-		MeshPart("Part2", combine.transform, new Vector3(0, 3, 0), Quad("Part2", 6), roof);
+		Part(combine.transform, "Part0", new Vector3(0, 0, 0), Quad("Part0", 4), wall);
+		Part(combine.transform, "Part1", new Vector3(5, 0, 0), Quad("Part1", 4), wall);
+		Part(combine.transform, "Part2", new Vector3(0, 3, 0), Quad("Part2", 6), roof);
 
 		GameObject beacon = new GameObject("Festfeuer");
 		beacon.transform.position = new Vector3(1600, 12, 1560);

@@ -21,13 +21,6 @@ namespace UnityEngine
         /// <summary>Perceived brightness: 0.299 r + 0.587 g + 0.114 b.</summary>
         public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
 
-        /// <summary>Blend of all four channels from a to b; t is clamped to 0..1.</summary>
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
         public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
         public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
         public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }

@@ -8,8 +8,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 	public enum EventType { mouseDown = 0, mouseUp = 1, mouseMove = 2, mouseDrag = 3, keyDown = 4, keyUp = 5, scrollWheel = 6, repaint = 7, layout = 8 }
 
 	public class GUIContent
@@ -32,34 +30,21 @@ namespace UnityEngine
 		public Color textColor = Color.black;
 	}
 
-	public class RectOffset
-	{
-		public int left, right, top, bottom;
-	}
-
 	public class GUIStyle
 	{
 		public string name = "";
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public GUIStyleState onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), onFocused = new GUIStyleState();
+		public GUIStyleState normal = new GUIStyleState();
 		public TextAnchor alignment;
-		public FontStyle fontStyle;
-		public int fontSize;
-		public bool wordWrap;
-		public float fixedWidth, fixedHeight;
-		public RectOffset padding = new RectOffset(), margin = new RectOffset(), border = new RectOffset();
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; alignment = other.alignment; fontSize = other.fontSize; wordWrap = other.wordWrap; }
+		public GUIStyle(GUIStyle other) { name = other.name; normal = other.normal; alignment = other.alignment; }
 		public static GUIStyle none { get { return new GUIStyle { name = "none" }; } }
 		/// <summary>A plain size: 7 pixels a character, 16 a line.</summary>
 		public Vector2 CalcSize(GUIContent content) { return new Vector2((content.text ?? "").Length * 7f, 16f); }
-		public float CalcHeight(GUIContent content, float width) { return 16f * Mathf.Max(1, Mathf.CeilToInt(CalcSize(content).x / Mathf.Max(1f, width))); }
 	}
 
 	public class GUISkin : Object
 	{
-		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(), toggle = new GUIStyle(), window = new GUIStyle();
-		public GUIStyle horizontalSlider = new GUIStyle(), horizontalSliderThumb = new GUIStyle(), verticalSlider = new GUIStyle(), verticalSliderThumb = new GUIStyle();
+		public GUIStyle label = new GUIStyle();
 		public GUIStyle[] customStyles = new GUIStyle[0];
 	}
 
@@ -85,7 +70,6 @@ namespace UnityEngine
 		public EventType type = EventType.repaint;
 		public Vector2 mousePosition;
 		public int button;
-		public bool alt, shift, control;
 		public void Use() { }
 	}
 
@@ -103,7 +87,7 @@ namespace UnityEngine
 	{
 		public delegate void WindowFunction(int id);
 		public static GUISkin skin = new GUISkin();
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+		public static Color color = Color.white;
 		public static bool changed, enabled = true;
 		public static int depth;
 		public static string tooltip = "";
@@ -167,8 +151,6 @@ namespace UnityEngine
 		public static void Box(Rect r, Texture image, GUIStyle style) { Record("Box", r, Content(image), null); }
 
 		public static void DrawTexture(Rect r, Texture image) { Record("Texture", r, new GUIContent(image == null ? "" : image.name), null); }
-		public static void DrawTexture(Rect r, Texture image, ScaleMode mode) { DrawTexture(r, image); }
-		public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend) { DrawTexture(r, image); }
 
 		public static bool Button(Rect r, string text) { return Button(r, Content(text), null); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, Content(text), style); }
@@ -218,28 +200,20 @@ namespace UnityEngine
 			return selected;
 		}
 
-		public static float HorizontalSlider(Rect r, float value, float left, float right) { return HorizontalSlider(r, value, left, right, null, null); }
-		public static float HorizontalSlider(Rect r, float value, float left, float right, GUIStyle slider, GUIStyle thumb)
+		public static float HorizontalSlider(Rect r, float value, float left, float right) { return Slider("HorizontalSlider", r, value, left, right); }
+		public static float HorizontalSlider(Rect r, float value, float left, float right, GUIStyle slider, GUIStyle thumb) { return Slider("HorizontalSlider", r, value, left, right); }
+		public static float VerticalSlider(Rect r, float value, float top, float bottom) { return Slider("VerticalSlider", r, value, top, bottom); }
+		public static float VerticalSlider(Rect r, float value, float top, float bottom, GUIStyle slider, GUIStyle thumb) { return Slider("VerticalSlider", r, value, top, bottom); }
+		/// <summary>While the mouse button that went down on it is held, the slider takes the value under the mouse.</summary>
+		static float Slider(string kind, Rect r, float value, float start, float end)
 		{
-			DrawnControl d = Record("HorizontalSlider", r, null, value.ToString("0.###"));
-			if (Hit(d) && d.rect.width > 0f)
+			DrawnControl d = Record(kind, r, null, value.ToString("0.###"));
+			bool horizontal = kind == "HorizontalSlider";
+			float length = horizontal ? d.rect.width : d.rect.height;
+			if (Hit(d) && length > 0f)
 			{
-				float t = Mathf.Clamp01((Event.current.mousePosition.x - d.rect.x) / d.rect.width);
-				float v = left + t * (right - left);
-				if (v != value) changed = true;
-				value = v;
-				d.value = value.ToString("0.###");
-			}
-			return value;
-		}
-		public static float VerticalSlider(Rect r, float value, float top, float bottom) { return VerticalSlider(r, value, top, bottom, null, null); }
-		public static float VerticalSlider(Rect r, float value, float top, float bottom, GUIStyle slider, GUIStyle thumb)
-		{
-			DrawnControl d = Record("VerticalSlider", r, null, value.ToString("0.###"));
-			if (Hit(d) && d.rect.height > 0f)
-			{
-				float t = Mathf.Clamp01((Event.current.mousePosition.y - d.rect.y) / d.rect.height);
-				float v = top + t * (bottom - top);
+				float t = Mathf.Clamp01(((horizontal ? Event.current.mousePosition.x - d.rect.x : Event.current.mousePosition.y - d.rect.y)) / length);
+				float v = start + t * (end - start);
 				if (v != value) changed = true;
 				value = v;
 				d.value = value.ToString("0.###");

@@ -266,13 +266,12 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time, deltaTime, fixedDeltaTime = 0.02f, timeScale = 1f, timeSinceLevelLoad, realtimeSinceStartup;
+		public static float time, deltaTime, fixedDeltaTime = 0.02f, timeScale = 1f, timeSinceLevelLoad;
 		public static int frameCount;
-		internal static void Reset() { time = deltaTime = timeSinceLevelLoad = realtimeSinceStartup = 0f; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
+		internal static void Reset() { time = deltaTime = timeSinceLevelLoad = 0f; frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
 		internal static void BeginFrame(float real)
 		{
 			frameCount++;
-			realtimeSinceStartup += real;
 			deltaTime = real * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
@@ -318,7 +317,6 @@ namespace UnityEngine
 		public static bool echo = true;
 		public static void Log(object message) { string s = message == null ? "Null" : message.ToString(); logged.Add(s); if (echo) Console.WriteLine(s); }
 		public static void LogError(object message) { Log(message); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void Break() { }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

@@ -44,8 +44,6 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) { buttonsBefore[i] = buttons[i]; buttons[i] = buttonsNext[i]; }
 			Event e = new Event();
 			e.mousePosition = new Vector2(mousePosition.x, Screen.height - mousePosition.y);
-			e.alt = GetKey(KeyCode.LeftAlt) || GetKey(KeyCode.RightAlt);
-			e.control = GetKey(KeyCode.LeftControl) || GetKey(KeyCode.RightControl);
 			e.button = buttons[1] != buttonsBefore[1] ? 1 : 0;
 			if (GetMouseButtonDown(e.button)) e.type = EventType.mouseDown;
 			else if (GetMouseButtonUp(e.button)) e.type = EventType.mouseUp;
@@ -95,7 +93,6 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return GetKey(Name(key)); }
 		public static bool GetKeyDown(string name) { return held.Contains(name) && !heldBefore.Contains(name); }
 		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
-		public static bool GetKeyUp(string name) { return !held.Contains(name) && heldBefore.Contains(name); }
 		public static bool GetMouseButton(int button) { return buttons[button]; }
 		public static bool GetMouseButtonDown(int button) { return buttons[button] && !buttonsBefore[button]; }
 		public static bool GetMouseButtonUp(int button) { return !buttons[button] && buttonsBefore[button]; }

@@ -67,7 +67,6 @@ namespace UnityEngine
 		internal bool isActive = true;
 		internal Func<GameObject> builder;	// set on prefabs from Resources.Load
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -274,7 +273,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string method, float time, float repeatRate) { invokes.Add(new Invocation { method = method, next = Time.time + time, rate = repeatRate }); }
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string method) { invokes.RemoveAll(i => i.method == method); }
-		public bool IsInvoking(string method) { return invokes.Exists(i => i.method == method); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -290,7 +288,6 @@ namespace UnityEngine
 			object r = m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { value } : null);
 			return StartCoroutine((IEnumerator)r);
 		}
-		public void StopAllCoroutines() { routines.Clear(); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

@@ -46,7 +46,6 @@ namespace UnityEngine
 		}
 		public void AddTorque(Vector3 t) { torque += t; }
 		public void AddTorque(Vector3 t, ForceMode mode) { torque += Scaled(t, mode, mass); }
-		public void AddRelativeTorque(Vector3 t) { torque += transform.TransformDirection(t); }
 		public void MovePosition(Vector3 p) { movePosition = p; }
 		public void MoveRotation(Quaternion r) { moveRotation = r; }
 
@@ -147,21 +146,7 @@ namespace UnityEngine
 		}
 		protected virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
 		/// <summary>The world axis-aligned box around the collider's local box.</summary>
-		public virtual Bounds bounds
-		{
-			get
-			{
-				Bounds local = LocalBounds;
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Bounds b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-				{
-					Vector3 e = local.extents;
-					b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-				}
-				return b;
-			}
-		}
+		public virtual Bounds bounds { get { return transform.TransformBounds(LocalBounds); } }
 		/// <summary>Enabled, and its object and every parent active and not destroyed.</summary>
 		internal bool Live
 		{

@@ -8,9 +8,7 @@ using System.IO;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum RenderTextureFormat { ARGB32, Depth }
 	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
 
@@ -19,7 +17,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public bool isSupported = true;
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
@@ -37,7 +34,6 @@ namespace UnityEngine
 		public void SetFloat(string n, float f) { properties[n] = f; }
 		public float GetFloat(string n) { return Get<float>(n); }
 		public void SetVector(string n, Vector4 v) { properties[n] = v; }
-		public Vector4 GetVector(string n) { return Get<Vector4>(n); }
 		public void SetTexture(string n, Texture t) { properties[n] = t; }
 		public void SetTextureOffset(string n, Vector2 offset) { properties[n + "_Offset"] = offset; }
 		public Vector2 GetTextureOffset(string n) { return Get<Vector2>(n + "_Offset"); }
@@ -51,8 +47,6 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public FilterMode filterMode = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode;
-		public int anisoLevel;
 	}
 
 	public class Texture2D : Texture
@@ -70,7 +64,6 @@ namespace UnityEngine
 			x = Mathf.Clamp(x, 0, width - 1); y = Mathf.Clamp(y, 0, height - 1);
 			return pixels[y * width + x];
 		}
-		public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * width), (int)(v * height)); }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
@@ -116,7 +109,6 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public RenderTexture(int width, int height, int depth) { base.width = width; base.height = height; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
 	}
 
 	public class Mesh : Object
@@ -157,7 +149,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true, castShadows, receiveShadows;
+		public bool enabled = true;
 		Material[] shared = new Material[0];
 		bool instanced;
 		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new[] { value }; instanced = false; } }
@@ -173,7 +165,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; instanced = true; }
 		}
-		public Material[] materials { get { return shared; } set { shared = value; } }
 		/// <summary>The mesh bounds in world space, or a unit box around the object.</summary>
 		public virtual Bounds bounds
 		{
@@ -181,14 +172,7 @@ namespace UnityEngine
 			{
 				MeshFilter f = GetComponent<MeshFilter>();
 				Bounds local = f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.one);
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Bounds b = new Bounds(m.MultiplyPoint3x4(local.center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-				{
-					Vector3 e = local.extents;
-					b.Encapsulate(m.MultiplyPoint3x4(local.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
-				}
-				return b;
+				return transform.TransformBounds(local);
 			}
 		}
 	}
@@ -197,29 +181,24 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public Vector3[] positions = new Vector3[2];
-		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 p) { if (index >= positions.Length) Array.Resize(ref positions, index + 1); positions[index] = p; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true, enabled = true;
-		public float minEmission, maxEmission, minEnergy, maxEnergy, minSize, maxSize;
-		public Vector3 worldVelocity, localVelocity;
+		public float minEmission, maxEmission;
+		public Vector3 worldVelocity;
 		/// <summary>How many single Emit calls were made.</summary>
 		public int emitted;
 		public void Emit() { emitted++; }
-		public void Emit(int count) { emitted += count; }
-		public void ClearParticles() { }
 	}
 
 	public enum LightType { Spot, Directional, Point }
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1f, range = 10f, spotAngle = 30f;
+		public float intensity = 1f;
 		public LightType type = LightType.Point;
 	}
 
@@ -235,7 +214,6 @@ namespace UnityEngine
 		public bool orthographic;
 		public RenderTexture targetTexture;
 		public Color backgroundColor = Color.black;
-		public Rect pixelRect = new Rect(0, 0, Screen.width, Screen.height);
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -268,7 +246,6 @@ namespace UnityEngine
 			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3((l.x / (l.z * t * aspect) + 1f) * 0.5f * Screen.width, (l.y / (l.z * t) + 1f) * 0.5f * Screen.height, l.z);
 		}
-		public void Render() { }
 	}
 
 	public static class GL
@@ -279,8 +256,6 @@ namespace UnityEngine
 		public static void Vertex(Vector3 v) { }
 		public static void Vertex3(float x, float y, float z) { }
 		public static void Color(Color c) { }
-		public static void PushMatrix() { }
-		public static void PopMatrix() { }
 	}
 
 	public static class RenderSettings
@@ -339,14 +314,13 @@ namespace UnityEngine
 	{
 		public AudioVelocityUpdateMode velocityUpdateMode;
 		public AudioClip clip;
-		public bool loop, playOnAwake = true, isPlaying;
+		public bool loop, isPlaying;
 		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f, time;
 		/// <summary>The clips given to PlayOneShot and PlayClipAtPoint, in order.</summary>
 		public readonly List<AudioClip> oneShots = new List<AudioClip>();
 		public static readonly List<AudioClip> playedAtPoint = new List<AudioClip>();
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { oneShots.Add(c); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { oneShots.Add(c); }
 		public static void PlayClipAtPoint(AudioClip c, Vector3 position) { playedAtPoint.Add(c); }
