@@ -112,6 +112,8 @@ public class CourseAndMissionTests
 			Assert.True(Briefing(Mission.MessageIndices[i + 1]), "after checkpoint " + i);
 			AssertAt(Mission.Checkpoints[i + 1].transform.position, Marker);
 		}
+		Transform arrow = Boat.transform.Find("PlayerCamera/CheckpointArrow");
+		Assert.True(Vector3.Dot(arrow.forward, (Marker.position - arrow.position).normalized) > 0.999f, "the arrow should face the marker");
 		// The berth step: the marker is hidden and passing checkpoint 7 changes nothing.
 		Assert.False(Marker.renderer.enabled);
 		MoveBoat(Mission.Checkpoints[7].transform.position);

@@ -36,7 +36,7 @@ public class LevelTests
 	public void PauseResumeRestartAndQuitAndSaveWriteTheTripForTheLogbook()
 	{
 		string data = Play.TempData();
-		Play.CastOff("Open sea");
+		Play.CastOff("Harbour mission");
 		Host.HoldKey("up", 400);
 		Host.Step(100);
 		Assert.True(Number("Distance: ") > 0f);
@@ -55,6 +55,7 @@ public class LevelTests
 		Assert.Equal(0f, Number("Distance: "));
 
 		Host.Step(300);
+		Assert.True(Number("Distance: ") < 0.005f, "the jump back to the start is no distance");
 		Host.HoldKey("escape", 1);
 		Host.Step(1);
 		Play.Click("Quit and save");
@@ -65,7 +66,7 @@ public class LevelTests
 		Assert.True(File.Exists(trips[0].Replace(".xml", ".png")));
 
 		Play.Click("Logbook");
-		Assert.True(Play.Shows("Open sea"));
+		Assert.True(Play.Shows("Harbour mission"));
 		Assert.True(Play.Shows("Course change") && Play.Shows("Trip ended"));
 	}
 
@@ -82,6 +83,7 @@ public class LevelTests
 		Host.Step(2);
 		Assert.Equal(1.5f, water.waveHeight);
 		Assert.Equal("wind1", wind.clip.name);
+		Assert.True(wind.isPlaying, "the wind sound should start again after calm");
 
 		Play.Slider(3, 0.8f);	// heavy rain
 		Host.Step(2);

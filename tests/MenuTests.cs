@@ -181,6 +181,7 @@ public class MenuTests : IDisposable
 		Assert.True(Play.Shows("02:05"));
 		Assert.True(Play.Shows("Collision"));
 		Play.Click("Delete");
+		Assert.Empty(Host.exceptions);
 		Assert.Equal(new[] { "02062025143000Coastalwaters.png", "02062025143000Coastalwaters.xml" },
 			Directory.GetFiles(xml, "0*").Select(Path.GetFileName).OrderBy(f => f));
 		Assert.False(Play.Shows("No trips saved yet."));

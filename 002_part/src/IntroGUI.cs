@@ -785,6 +785,7 @@ public partial class IntroGUI : MonoBehaviour
 				}
 			}
 			TripMarked = null;
+			return;
 		}
 		TripSelectionVector = GUI.BeginScrollView (LogListRect, TripSelectionVector, viewRect);
 

@@ -521,7 +521,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 		
 		target.SendMessage("setCheckpointMode",checkpointMode); //send if it is checkpoint mode to the player script
 		
-		target.SendMessage("setTarget",checkpoint); //send the current checkpoint to the player script("not used?")
+		target.SendMessage("setTarget",Tcheckpoint != null ? Tcheckpoint.position : checkpoint); //send the marker's position to the player script (missions move the marker themselves)
 		
 		// The weather gets last frame's slider value, and only then is it updated. The daytime
 		// seen by the weather is therefore one frame behind the slider.
@@ -568,7 +568,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 		}
 		
 		// The wind force is truncated, not rounded. Forces 1–3 use clip 0, 4–6 use clip 1, and 7
-		// uses clip 2. Below 1 the sound stops, and the code shown here never starts it again.
+		// uses clip 2. Below 1 the sound stops; above it the source is started again when silent.
 		if((int)WindpowerValue > 0){ //update wind volume/clips
 			if((int)WindpowerValue < 4){
 				WindSoundSource.audio.clip = WindSounds[0];
@@ -576,6 +576,9 @@ public partial class PlayStateGUI : MonoBehaviour {
 				WindSoundSource.audio.clip = WindSounds[1];
 			}else{
 				WindSoundSource.audio.clip = WindSounds[2];
+			}
+			if(!WindSoundSource.audio.isPlaying){
+				WindSoundSource.audio.Play();
 			}
 		}else{
 			WindSoundSource.audio.Stop();
@@ -747,6 +750,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 					_Player.setWindValues(passedValues.windDirection,passedValues.windPower);
 					gamePaused = false;
 				}
+				oldTargetPos = target.transform.position; //the jump back to the start is no distance covered
 			}
 			
 			Rect pauseQuitRect = new Rect (0,40,136,21); //quit button
@@ -1098,6 +1102,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 				Tcheckpoint.renderer.material.color = Color.red;
 			}
 			gameObject.BroadcastMessage("resetTarget");
+			oldTargetPos = target.transform.position;
 			showMessageWindow = false;
 			gamePaused = false;
 			accumulatedTimesSinceLevelLoad += Time.timeSinceLevelLoad - accumulatedTimesSinceLevelLoad;
