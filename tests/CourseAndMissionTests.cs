@@ -212,4 +212,15 @@ public class CourseAndMissionTests
 		Assert.True(Logged(LogEventType.ChangeCourse, "Course changed to 25°"));
 		Assert.Empty(Host.exceptions);
 	}
+
+	[Fact]
+	public void TheLevelLimitStopsABoatDrivenAtIt()
+	{
+		Play.CastOff("Open sea");
+		MoveBoat(new Vector3(1600f, 10f, 3100f));
+		Host.HoldKey("up", 1000);
+		Assert.InRange(Boat.transform.position.z, 3100f, 3140f);
+		Assert.True(Play.Shows("Edge of the sailing area!"));
+		Assert.Empty(Host.exceptions);
+	}
 }

@@ -1,6 +1,7 @@
 // A plain stand-in for the Unity engine: a small physics step. Rigidbodies integrate their forces once a
 // fixed step; colliders touch as axis-aligned world boxes (rays meet their turned boxes); triggers and
-// collisions are found by overlap; joints and constant forces are plain values whose force is applied.
+// collisions are found by overlap, and a static collider pushes a body out of it; joints and constant forces
+// are plain values whose force is applied.
 // It is not a physics engine.
 using System;
 using System.Collections.Generic;
@@ -313,6 +314,7 @@ namespace UnityEngine
 						Vector3 point = ClosestPoint(b.bounds, a.bounds.center);
 						Send(a, msg, new Collision { collider = b, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = (a.bounds.center - point).normalized, thisCollider = a, otherCollider = b } } });
 						Send(b, msg, new Collision { collider = a, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = point, normal = (b.bounds.center - point).normalized, thisCollider = b, otherCollider = a } } });
+						if (ra == null || rb == null) PushOut(ra ?? rb, ra != null ? a : b, ra != null ? b : a);
 					}
 				}
 			foreach (var pair in touching)
@@ -321,6 +323,41 @@ namespace UnityEngine
 					if (pair.Key.Live && pair.Value.Live) { Send(pair.Key, "OnTriggerExit", pair.Value); Send(pair.Value, "OnTriggerExit", pair.Key); }
 				}
 			touching = now;
+		}
+		/// <summary>The engine's part of a contact with a static collider: a body that is not kinematic is pushed out
+		/// of it and loses its velocity toward it. Out of a box is along the axis the body is least deep in; out of the
+		/// ground is back the way the ground falls (a keel on a shelving shore), or up where it is flat.</summary>
+		static void PushOut(Rigidbody body, Collider mine, Collider wall)
+		{
+			if (body.isKinematic) return;
+			Bounds m = mine.bounds;
+			Vector3 normal;
+			float depth;
+			TerrainCollider ground = wall as TerrainCollider;
+			if (ground != null)
+			{
+				Terrain t = ground.GetComponent<Terrain>();
+				Vector3 c = m.center;
+				depth = t.SampleHeight(c) + ground.transform.position.y - m.min.y;
+				Vector3 fall = new Vector3(t.SampleHeight(c - Vector3.right) - t.SampleHeight(c + Vector3.right), 0f, t.SampleHeight(c - Vector3.forward) - t.SampleHeight(c + Vector3.forward)) * 0.5f;
+				bool sloped = fall.magnitude > 0.05f;
+				normal = sloped ? fall.normalized : Vector3.up;
+				if (sloped) depth /= fall.magnitude;
+			}
+			else
+			{
+				Bounds w = wall.bounds;
+				Vector3 fromBelow = m.max - w.min, fromAbove = w.max - m.min;
+				float[] down = { fromBelow.x, fromBelow.y, fromBelow.z }, up = { fromAbove.x, fromAbove.y, fromAbove.z }, n = new float[3];
+				int axis = 0;
+				for (int i = 1; i < 3; i++) if (Mathf.Min(down[i], up[i]) < Mathf.Min(down[axis], up[axis])) axis = i;
+				n[axis] = down[axis] < up[axis] ? -1f : 1f;
+				normal = new Vector3(n[0], n[1], n[2]);
+				depth = Mathf.Min(down[axis], up[axis]);
+			}
+			body.transform.position += normal * Mathf.Max(depth, 0f);
+			float toward = Vector3.Dot(body.velocity, normal);
+			if (toward < 0f) body.velocity -= normal * toward;
 		}
 		static Vector3 ClosestPoint(Bounds b, Vector3 p)
 		{
