@@ -1,4 +1,5 @@
-// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a boat on its routes.
+// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a boat on its routes; a waiting
+// mission ship takes a collision.
 using System;
 using UnityEngine;
 using Xunit;
@@ -215,5 +216,19 @@ public class TrafficTests
 		Assert.Equal(route.Length - 1, station);
 		Until(Time.time + 20f, () => !boat);
 		Assert.False(boat);
+	}
+
+	[Fact]
+	public void RunningIntoAWaitingMissionShipLogsACollision()
+	{
+		// A mission ship waits with its agent switched off (its Start has not run); a collision still reaches the agent.
+		Level(1, 0);
+		Transform fisher = GameObject.Find("FischerPrefab").transform;
+		Assert.False(((Behaviour)fisher.GetComponent(typeof(AIAgent_Pedestrian))).enabled);
+		GameObject.FindWithTag("Player").transform.position = fisher.position + new Vector3(2f, 0f, 0f);
+		Host.Step(2);
+		Assert.Empty(Host.exceptions);
+		Play.Click("Logbook");
+		Assert.True(Play.Shows("Collision!"));
 	}
 }

@@ -291,6 +291,8 @@ public class AIAgent_Pedestrian : MonoBehaviour
     {       
         if (targetVehicle == null)
             targetVehicle = GameObject.FindWithTag("Player").transform;
+        if (PSGUI == null)
+            PSGUI = GameObject.Find("RootObject").GetComponent(typeof(PlayStateGUI)) as PlayStateGUI;
         if (collisionInfo.collider == targetVehicle.collider)
         {
             PSGUI.LogMessage(PSGUI.getGUIText(62));
