@@ -159,9 +159,7 @@ public class AthmosphereBehaviour : MonoBehaviour {
 					)
 				);
 			
-			// UT is in hours, but the factor of 24 * 3600 treats it as days; e.g. UT 12 passes 12
-			// days' worth of seconds.
-			float julianDay = getJulianDayFromGregorianDateTime ( this.year, this.month, this.day, this.UT * 24 * 3600 );
+			float julianDay = getJulianDayFromGregorianDateTime ( this.year, this.month, this.day, this.UT * 3600 );
 			int nTmpJD		= (int) julianDay;
 			float relDayTime = julianDay - nTmpJD;
 			

@@ -36,8 +36,8 @@ public class StarfieldBehaviour : MonoBehaviour {
 		Quaternion sceneRotation = Quaternion.identity;
 		// The Y turn is composed after the X tilt, so it turns about the already tilted axis;
 		// swapping the two changes the result.
-		sceneRotation *= Quaternion.AngleAxis(relDayTime * (mInclination + 90) * Mathf.Deg2Rad, Vector3.left);	
-		sceneRotation *= Quaternion.AngleAxis(relDayTime * mInclination * Mathf.Deg2Rad, Vector3.up);
+		sceneRotation *= Quaternion.AngleAxis(relDayTime * (mInclination + 90), Vector3.left);	
+		sceneRotation *= Quaternion.AngleAxis(relDayTime * mInclination, Vector3.up);
 		transform.rotation=sceneRotation;
 		
 		Color fog=renderer.material.GetColor("_Color");
