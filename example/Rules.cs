@@ -13,9 +13,9 @@ public static partial class Scenes
 		if (level == 1)
 		{
 			BuildMission();
-			BuildMissionShip("FrachterPrefab", new Vector3(1760f, 10f, 1900f), new Vector3(1760f, 10f, 2700f), new Vector3(8f, 6f, 40f));
-			BuildMissionShip("Ferry", new Vector3(1400f, 10f, 2200f), new Vector3(1900f, 10f, 2200f), new Vector3(8f, 5f, 24f));
-			BuildMissionShip("FischerPrefab", new Vector3(1450f, 10f, 1800f), new Vector3(1450f, 10f, 2500f), new Vector3(3f, 2f, 8f));
+			BuildMissionShip("FrachterPrefab", new Vector3(1760f, 10f, 1900f), new Vector3(1760f, 10f, 2700f), new Vector3(8f, 16f, 40f));
+			BuildMissionShip("Ferry", new Vector3(1400f, 10f, 2200f), new Vector3(1900f, 10f, 2200f), new Vector3(8f, 12f, 24f));
+			BuildMissionShip("FischerPrefab", new Vector3(1450f, 10f, 1800f), new Vector3(1450f, 10f, 2500f), new Vector3(3f, 6f, 8f));
 			return;
 		}
 		BuildSpeedZone();
@@ -68,7 +68,8 @@ public static partial class Scenes
 		}
 	}
 
-	/// <summary>A mission ship floating at its place on a Buoy, with a switched-off route agent between two stations.</summary>
+	/// <summary>A mission ship floating at its place on a Buoy, with a switched-off route agent between two stations. Its
+	/// box is centred on the water, so half its height stands above it.</summary>
 	static void BuildMissionShip(string name, Vector3 from, Vector3 to, Vector3 size)
 	{
 		GameObject ship = Part(null, name, from);

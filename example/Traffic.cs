@@ -6,7 +6,8 @@
 // the plane leaves their contacts and the HUD's depth ray (boat to ground) as they were. It covers a strip from
 // x 1350 to 1850 and z 1350 to the north edge: a node on each 100 m cell of it (few, so the graph builds fast),
 // respawn points on its edge row, and the pursuers keep to it. The prefabs: the five NPC boats the controller
-// picks from, each with a pursuing agent, the A* node and the respawn point.
+// picks from, each with a pursuing agent, the A* node and the respawn point. The hulls stand 3 m above the water,
+// where the radar's rays (at 12) meet them.
 using UnityEngine;
 
 public static partial class Scenes
@@ -55,7 +56,9 @@ public static partial class Scenes
 		Rigidbody body = (Rigidbody)boat.AddComponent(typeof(Rigidbody));
 		body.mass = 3000f;
 		body.useGravity = false;
-		((BoxCollider)boat.AddComponent(typeof(BoxCollider))).size = new Vector3(2.5f, 1.5f, 6f);
+		BoxCollider hull = (BoxCollider)boat.AddComponent(typeof(BoxCollider));
+		hull.center = new Vector3(0f, 1f, 0f);
+		hull.size = new Vector3(2.5f, 4f, 6f);
 		AudioSource engine = (AudioSource)boat.AddComponent(typeof(AudioSource));
 		engine.clip = Clip("npcEngine");
 		engine.loop = true;

@@ -1,5 +1,5 @@
-// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a boat on its routes; a waiting
-// mission ship takes a collision.
+// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a boat on its routes; the
+// radar sees the traffic; a waiting mission ship takes a collision.
 using System;
 using UnityEngine;
 using Xunit;
@@ -216,6 +216,25 @@ public class TrafficTests
 		Assert.Equal(route.Length - 1, station);
 		Until(Time.time + 20f, () => !boat);
 		Assert.False(boat);
+	}
+
+	[Fact]
+	public void RadarPaintsAControllersBoat()
+	{
+		Level(2, 1);
+		Transform boat = GameObject.Find("NPCs").transform.GetChild(0);
+		Play.Click("Sea chart");
+		Play.Click("Radar on / off");
+		Transform player = GameObject.FindWithTag("Player").transform;
+		RadarBehaviour radar = (RadarBehaviour)player.GetComponent(typeof(RadarBehaviour));
+		// The sweep paints the boat where it lies on the 256 px image of the 300 m round the player.
+		Until(Time.time + 1f, () => Array.Exists(radar.radarHits.GetPixels(), c => c.Equals(Color.green)));
+		Vector3 at = player.InverseTransformPoint(boat.position);
+		int x = (int)((at.x + 150f) / 300f * 256f), z = (int)((at.z + 150f) / 300f * 256f), green = 0;
+		for (int i = -6; i <= 6; i++)
+			for (int j = -6; j <= 6; j++)
+				if (radar.radarHits.GetPixel(x + i, z + j).Equals(Color.green)) green++;
+		Assert.True(green > 0);
 	}
 
 	[Fact]
