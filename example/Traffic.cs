@@ -4,10 +4,10 @@
 // where its ray from above meets the plane (at or below the water level, 10) before land or anything standing in the
 // water, and the pursuers take the ground for a shore where their ray meets the terrain first; lying under the boats,
 // the plane leaves their contacts and the HUD's depth ray (boat to ground) as they were. It covers a strip from
-// x 1350 to 1850 and z 1350 to the north edge: a node on each 100 m cell of it (few, so the graph builds fast),
-// respawn points on its edge row, and the pursuers keep to it. The prefabs: the five NPC boats the controller
-// picks from, each with a pursuing agent, the A* node and the respawn point. The hulls stand 3 m above the water,
-// where the radar's rays (at 12) meet them.
+// x 1350 to 1850 and from the south to the north edge, past the start: a node on each 100 m cell of it (few, so the
+// graph builds fast), respawn points on its south and north edge rows, and the pursuers keep to it. The prefabs: the
+// five NPC boats the controller picks from, each with a pursuing agent but the route boat "BMB37Prefab", the A* node
+// and the respawn point. The hulls stand 3 m above the water, where the radar's rays (at 12) meet them.
 using UnityEngine;
 
 public static partial class Scenes
@@ -19,7 +19,7 @@ public static partial class Scenes
 		foreach (string n in NPCBoatNames)
 		{
 			string name = n;
-			Host.RegisterPrefab("Prefabs/" + name, () => BuildPursuer(name));
+			Host.RegisterPrefab("Prefabs/" + name, () => name == "BMB37Prefab" ? BuildRouteBoat(name) : BuildPursuer(name));
 		}
 		Host.RegisterPrefab("Prefabs/AstarNode", () => Tagged("AstarNode", "AstarNode", typeof(Node)));
 		Host.RegisterPrefab("Prefabs/RespawnPoint", () => Tagged("RespawnPoint", "Respawn"));
@@ -33,8 +33,8 @@ public static partial class Scenes
 		GameObject water = new GameObject("WaterPlane");
 		water.transform.position = new Vector3(0f, 0.001f, 0f);
 		BoxCollider plane = (BoxCollider)water.AddComponent(typeof(BoxCollider));
-		plane.center = new Vector3(1600f, 0f, 2250f);
-		plane.size = new Vector3(500f, 0f, 1800f);
+		plane.center = new Vector3(1600f, 0f, 1600f);
+		plane.size = new Vector3(500f, 0f, 3100f);
 		plane.isTrigger = true;
 
 		Tagged("WayPoints", "pathfinding", typeof(Pathfinding));
@@ -82,6 +82,21 @@ public static partial class Scenes
 		agent.normalAmount = 0.5f;
 		agent._drag = 1f;
 		agent._angularDrag = 1f;
+		agent.MaterialPool = new Material[] { new Material(), new Material() };
+		return boat;
+	}
+
+	/// <summary>A boat of the controller on an A* route of the graph from one respawn point to another; it leaves at
+	/// the route's end. SeekAndArrive drives it by the body's velocity, so it keeps the free body (NPCShip would make it
+	/// kinematic, and a kinematic body does not move by its velocity).</summary>
+	static GameObject BuildRouteBoat(string name)
+	{
+		GameObject boat = BuildNPCBoat(name);
+		SeekAndArrive agent = (SeekAndArrive)boat.AddComponent(typeof(SeekAndArrive));
+		agent.maxSpeed = 10f;
+		agent.stopRadius = 10f;
+		agent.rotationSpeed = 1f;
+		agent.deceleration = 2f;
 		agent.MaterialPool = new Material[] { new Material(), new Material() };
 		return boat;
 	}

@@ -1,5 +1,5 @@
-// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a boat on its routes; the
-// radar sees the traffic; a waiting mission ship takes a collision.
+// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a route boat of the controller;
+// the radar sees the traffic; a waiting mission ship takes a collision.
 using System;
 using UnityEngine;
 using Xunit;
@@ -7,9 +7,10 @@ using Xunit;
 public class TrafficTests
 {
 	/// <summary>A level loaded as from the menu, with the traffic density of the conditions page.</summary>
-	static void Level(int level, int density)
+	static void Level(int level, int density, int seed = 0)
 	{
 		Play.Load(0);
+		UnityEngine.Random.seed = seed;
 		GameObject loading = new GameObject("LoadingObject");
 		LoadingScreenBehaviour screen = (LoadingScreenBehaviour)loading.AddComponent(typeof(LoadingScreenBehaviour));
 		screen.valpass = new Values2Pass();
@@ -126,11 +127,11 @@ public class TrafficTests
 	{
 		Level(2, 0);
 		Pathfinding graph = (Pathfinding)GameObject.Find("WayPoints").GetComponent(typeof(Pathfinding));
-		// A node on each 100 m cell where a ray from above meets the water plane first (x 1400..1800, z 1400..3100),
+		// A node on each 100 m cell where a ray from above meets the water plane first (x 1400..1800, z 100..3100),
 		// none where the player's hull stood.
 		int cells = 0;
 		for (int x = 1300; x <= 1900; x += 100)
-			for (int z = 1300; z <= 3200; z += 100)
+			for (int z = 0; z <= 3200; z += 100)
 			{
 				RaycastHit hit;
 				bool water = Physics.Raycast(new Vector3(x, 100f, z), -Vector3.up, out hit, 150f) && hit.collider.name == "WaterPlane";
@@ -177,45 +178,38 @@ public class TrafficTests
 	}
 
 	[Fact]
-	public void SeekAndArriveBoatFollowsItsRouteStopByStopAndLeavesAtItsEnd()
+	public void ControllersRouteBoatFollowsItsRouteStopByStopLeavesAtItsEndAndIsReplaced()
 	{
-		Level(1, 0);
-		SeekAndArrive boat = null;
-		Host.Build(() =>
-		{
-			boat = (SeekAndArrive)Scenes.BuildNPCBoat("RouteBoat").AddComponent(typeof(SeekAndArrive));
-			boat.MaterialPool = new Material[] { new Material() };
-			boat.maxSpeed = 20f;
-			boat.stopRadius = 10f;
-			boat.rotationSpeed = 5f;
-			boat.deceleration = 1f;
-		});
-		UnityEngine.Random.seed = 4;		// a route of four points along the north edge
-		Host.Step(1);
+		Level(2, 1, 232);		// the controller's boat is a route boat, on a route of four points along the south edge
+		Transform npcs = GameObject.Find("NPCs").transform;
+		SeekAndArrive boat = (SeekAndArrive)npcs.GetComponentInChildren(typeof(SeekAndArrive));
 		Vector3[] route = boat.Path;
 		Assert.Equal(4, route.Length);
 		Pathfinding graph = (Pathfinding)GameObject.Find("WayPoints").GetComponent(typeof(Pathfinding));
 		// It starts at its start point, by a respawn point; its route runs from the node nearest that to the node
 		// nearest its end point.
-		Assert.Equal(boat.startPoint, boat.transform.position);
+		Assert.True(Flat(boat.startPoint, boat.transform.position) < 1f);
 		Assert.Contains(GameObject.FindGameObjectsWithTag("Respawn"), p => Flat(p.transform.position, boat.startPoint) < 10f);
 		Assert.Same(graph.findClosestNode(boat.startPoint), graph.findClosestNode(route[0]));
 		Assert.Same(graph.findClosestNode(boat.endPoint), graph.findClosestNode(route[route.Length - 1]));
 		int station = 1;
 		Assert.True(Flat(boat.stopPoint, route[station]) < 10f);
 		// Each next stop is set when it comes within the stop radius of the last.
-		while (boat && boat.Path == route && Time.time < 20f)
+		while (boat && boat.Path == route && Time.time < 60f)
 		{
 			Vector3 stop = boat.stopPoint;
-			Until(Time.time + 20f, () => !boat || boat.stopPoint != stop);
+			Until(Time.time + 30f, () => !boat || boat.stopPoint != stop);
 			if (!boat || boat.Path != route) break;
 			Assert.True(Flat(boat.transform.position, stop) < 10f);
 			station++;
 			Assert.True(Flat(boat.stopPoint, route[station]) < 10f);
 		}
 		Assert.Equal(route.Length - 1, station);
-		Until(Time.time + 20f, () => !boat);
+		Until(Time.time + 30f, () => !boat);		// near its end it seeks new stops, at worst until it is stuck there
 		Assert.False(boat);
+		// The controller was told: it sends a new boat at its next five-second check.
+		Until(Time.time + 5f, () => npcs.childCount == 1);
+		Assert.Equal(1, npcs.childCount);
 	}
 
 	[Fact]
