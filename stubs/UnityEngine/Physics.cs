@@ -1,7 +1,7 @@
 // A plain stand-in for the Unity engine: a small physics step. Rigidbodies integrate their forces once a
 // fixed step; colliders touch as axis-aligned world boxes (rays meet their turned boxes); triggers and
-// collisions are found by overlap, and a static collider pushes a body out of it; joints and constant forces
-// are plain values whose force is applied.
+// collisions are found by overlap (a collision needs a body that is not kinematic, as in Unity), and a static
+// collider pushes a body out of it; joints and constant forces are plain values whose force is applied.
 // It is not a physics engine.
 using System;
 using System.Collections.Generic;
@@ -287,7 +287,8 @@ namespace UnityEngine
 			Contacts();
 		}
 
-		/// <summary>Trigger enter/exit and collision enter/stay for the overlapping pairs where one side has a rigidbody.</summary>
+		/// <summary>Trigger enter/exit for the overlapping pairs where one side has a rigidbody, collision enter/stay where
+		/// one side has a rigidbody that is not kinematic.</summary>
 		static void Contacts()
 		{
 			var now = new HashSet<KeyValuePair<Collider, Collider>>();
@@ -300,6 +301,7 @@ namespace UnityEngine
 					if ((ra == null && rb == null) || ra == rb) continue;
 					if (ignored.Contains(new KeyValuePair<Collider, Collider>(a, b))) continue;
 					if (!(b is TerrainCollider ? b.Overlaps(a) : a.Overlaps(b))) continue;
+					if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
 					var pair = new KeyValuePair<Collider, Collider>(a, b);
 					now.Add(pair);
 					bool first = !touching.Contains(pair);
