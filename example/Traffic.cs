@@ -6,8 +6,9 @@
 // the plane leaves their contacts and the HUD's depth ray (boat to ground) as they were. It covers a strip from
 // x 1350 to 1850 and from the south to the north edge, past the start: a node on each 100 m cell of it (few, so the
 // graph builds fast), respawn points on its south and north edge rows, and the pursuers keep to it. The prefabs: the
-// five NPC boats the controller picks from, each with a pursuing agent but the route boat "BMB37Prefab", the A* node
-// and the respawn point. The hulls stand 3 m above the water, where the radar's rays (at 12) meet them.
+// five NPC boats the controller picks from, each with a pursuing agent on NPCShip's kinematic body but the route boat
+// "BMB37Prefab" (a free body), the two sailing kinds with their sails (TrimBehaviour), the A* node and the respawn
+// point. The hulls stand 3 m above the water, where the radar's rays (at 12) meet them.
 using UnityEngine;
 
 public static partial class Scenes
@@ -19,7 +20,7 @@ public static partial class Scenes
 		foreach (string n in NPCBoatNames)
 		{
 			string name = n;
-			Host.RegisterPrefab("Prefabs/" + name, () => name == "BMB37Prefab" ? BuildRouteBoat(name) : BuildPursuer(name));
+			Host.RegisterPrefab("Prefabs/" + name, () => name == "BMB37Prefab" ? BuildRouteBoat(name) : name.StartsWith("Segler") ? BuildSailingBoat(name) : BuildPursuer(name));
 		}
 		Host.RegisterPrefab("Prefabs/AstarNode", () => Tagged("AstarNode", "AstarNode", typeof(Node)));
 		Host.RegisterPrefab("Prefabs/RespawnPoint", () => Tagged("RespawnPoint", "Respawn"));
@@ -49,13 +50,19 @@ public static partial class Scenes
 	}
 
 	/// <summary>An NPC hull as the agents look it up: rigidbody (no gravity; the agents move it), box, renderer,
-	/// engine sound and the spray emitter tagged "EngineSpume". The agent is added by the caller.</summary>
-	public static GameObject BuildNPCBoat(string name)
+	/// engine sound and the spray emitter tagged "EngineSpume". The agent is added by the caller. With onWater the
+	/// hull carries NPCShip instead of the rigidbody: its Start, before the agent's, makes the kinematic body.</summary>
+	public static GameObject BuildNPCBoat(string name, bool onWater = false)
 	{
 		GameObject boat = Part(null, name, Vector3.zero);
-		Rigidbody body = (Rigidbody)boat.AddComponent(typeof(Rigidbody));
-		body.mass = 3000f;
-		body.useGravity = false;
+		if (onWater)
+			boat.AddComponent(typeof(NPCShip));
+		else
+		{
+			Rigidbody body = (Rigidbody)boat.AddComponent(typeof(Rigidbody));
+			body.mass = 3000f;
+			body.useGravity = false;
+		}
 		BoxCollider hull = (BoxCollider)boat.AddComponent(typeof(BoxCollider));
 		hull.center = new Vector3(0f, 1f, 0f);
 		hull.size = new Vector3(2.5f, 4f, 6f);
@@ -71,7 +78,7 @@ public static partial class Scenes
 	/// <summary>A boat of the controller: it comes up near the player, seeks points around it, evades, leaves.</summary>
 	static GameObject BuildPursuer(string name)
 	{
-		GameObject boat = BuildNPCBoat(name);
+		GameObject boat = BuildNPCBoat(name, true);
 		AIAgent_FlockPursuit agent = (AIAgent_FlockPursuit)boat.AddComponent(typeof(AIAgent_FlockPursuit));
 		agent.maxSpeed = 0.4f;
 		agent.stopRadius = 20f;
@@ -83,6 +90,22 @@ public static partial class Scenes
 		agent._drag = 1f;
 		agent._angularDrag = 1f;
 		agent.MaterialPool = new Material[] { new Material(), new Material() };
+		return boat;
+	}
+
+	/// <summary>A sailing pursuer: its child "Trim" (TrimBehaviour) swings itself and the two sails, jib and mainsail,
+	/// to the wind's lee side and gives each sail the mesh of that side ([0] port, [1] starboard); one of two colour
+	/// sets is picked at Start.</summary>
+	static GameObject BuildSailingBoat(string name)
+	{
+		GameObject boat = BuildPursuer(name);
+		TrimBehaviour trim = (TrimBehaviour)Part(boat.transform, "Trim", new Vector3(0f, 2f, 0f)).AddComponent(typeof(TrimBehaviour));
+		trim.Vorsegel = Part(boat.transform, "Vorsegel", new Vector3(0f, 4f, 1.5f));
+		trim.Grosssegel = Part(boat.transform, "Grosssegel", new Vector3(0f, 4f, -0.5f));
+		trim.VorsegelMeshes = new Mesh[] { Box(1f), Box(1f) };
+		trim.GrosssegelMeshes = new Mesh[] { Box(1f), Box(1f) };
+		trim.VorsegelMaterials = new Material[] { new Material(), new Material() };
+		trim.GrosssegelMaterials = new Material[] { new Material(), new Material() };
 		return boat;
 	}
 

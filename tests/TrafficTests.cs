@@ -1,5 +1,5 @@
-// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph and a route boat of the controller;
-// the radar sees the traffic; a waiting mission ship takes a collision.
+// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph, a route boat and a sailing boat of the
+// controller; the radar sees the traffic; a waiting mission ship takes a collision.
 using System;
 using UnityEngine;
 using Xunit;
@@ -72,6 +72,36 @@ public class TrafficTests
 		// The count went down with it: the controller sends a new boat at its next five-second check.
 		Until(Time.time + 5f, () => GameObject.Find("NPCs").transform.childCount == 1);
 		Assert.Equal(1, GameObject.Find("NPCs").transform.childCount);
+	}
+
+	[Fact]
+	public void ControllersSailingBoatRidesTheWaterAndTrimsItsSailsToTheWindsSide()
+	{
+		Level(2, 5);
+		TrimBehaviour trim = (TrimBehaviour)GameObject.Find("NPCs").transform.GetComponentInChildren(typeof(TrimBehaviour));
+		Transform boat = trim.transform.parent;
+		Assert.True(boat.rigidbody.isKinematic);
+		((Behaviour)boat.GetComponent(typeof(AIAgent_FlockPursuit))).enabled = false;
+		Player player = (Player)GameObject.Find("PlayerObject").GetComponent(typeof(Player));
+		player.setWindValues(0f, 5f);
+		// Heading 45 degrees off a north wind: the trim swings 45 degrees, the mainsail takes the mesh of one side.
+		boat.rotation = Quaternion.AngleAxis(45f, Vector3.up);
+		Host.Step(2);
+		Assert.Equal(10f + WaterHeight(boat.position), boat.position.y, 3);
+		Assert.Equal(315f, trim.transform.localEulerAngles.y, 1);
+		Assert.Same(trim.GrosssegelMeshes[1], trim.Grosssegel.GetComponent<MeshFilter>().mesh);
+		// Heading 180: the other side.
+		boat.rotation = Quaternion.AngleAxis(180f, Vector3.up);
+		Host.Step(1);
+		Assert.Equal(0f, trim.transform.localEulerAngles.y, 1);
+		Assert.Same(trim.GrosssegelMeshes[0], trim.Grosssegel.GetComponent<MeshFilter>().mesh);
+		Assert.Empty(Host.exceptions);
+	}
+
+	static float WaterHeight(Vector3 at)
+	{
+		WaterObjectAquatica water = (WaterObjectAquatica)GameObject.Find("WaterObject").GetComponent(typeof(WaterObjectAquatica));
+		return water.getWaterGrid().GetHeightAtPosition(new Vector2(at.x, at.z));
 	}
 
 	[Fact]
