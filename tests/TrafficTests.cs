@@ -1,5 +1,5 @@
-// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph, a route boat and a sailing boat of the
-// controller; the radar sees the traffic; a waiting mission ship takes a collision.
+// Job 21, traffic: the NPC controller, the pursuing and route agents, the A* graph, a route boat and a sailing boat
+// of the controller; the radar sees the traffic; a waiting mission ship takes a collision.
 using System;
 using UnityEngine;
 using Xunit;
@@ -87,7 +87,8 @@ public class TrafficTests
 		// Heading 45 degrees off a north wind: the trim swings 45 degrees, the mainsail takes the mesh of one side.
 		boat.rotation = Quaternion.AngleAxis(45f, Vector3.up);
 		Host.Step(2);
-		Assert.Equal(10f + WaterHeight(boat.position), boat.position.y, 3);
+		cGeoMipMapGrid grid = ((WaterObjectAquatica)GameObject.Find("WaterObject").GetComponent(typeof(WaterObjectAquatica))).getWaterGrid();
+		Assert.Equal(10f + grid.GetHeightAtPosition(new Vector2(boat.position.x, boat.position.z)), boat.position.y, 3);
 		Assert.Equal(315f, trim.transform.localEulerAngles.y, 1);
 		Assert.Same(trim.GrosssegelMeshes[1], trim.Grosssegel.GetComponent<MeshFilter>().mesh);
 		// Heading 180: the other side.
@@ -96,12 +97,6 @@ public class TrafficTests
 		Assert.Equal(0f, trim.transform.localEulerAngles.y, 1);
 		Assert.Same(trim.GrosssegelMeshes[0], trim.Grosssegel.GetComponent<MeshFilter>().mesh);
 		Assert.Empty(Host.exceptions);
-	}
-
-	static float WaterHeight(Vector3 at)
-	{
-		WaterObjectAquatica water = (WaterObjectAquatica)GameObject.Find("WaterObject").GetComponent(typeof(WaterObjectAquatica));
-		return water.getWaterGrid().GetHeightAtPosition(new Vector2(at.x, at.z));
 	}
 
 	[Fact]
