@@ -43,10 +43,9 @@ public class InverseFftTests
 	[Fact]
 	public void OneWaveVectorOfTheCentredSpectrumGivesOneCosineAlongItsAxis()
 	{
-		// The zero frequency sits at N/2: it gives the same value everywhere.
+		// The zero frequency sits at N/2: it gives its amplitude everywhere.
 		cInverseFFT dc = Transform(N / 2, N / 2, 1f);
-		foreach (float v in dc.GetData()) Assert.Equal(1f, Math.Abs(v), 4);
-		Assert.All(dc.GetData(), v => Assert.Equal(dc.GetValue(0, 0), v, 4));
+		Assert.All(dc.GetData(), v => Assert.Equal(1f, v, 4));
 
 		// One step from the centre along x: one period over the grid along x, constant along y.
 		cInverseFFT wave = Transform(N / 2 + 1, N / 2, 1f);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One patch of the grid. The position is the patch's (minX, minZ) corner moved by +x/2 and -z/2
-/// of the patch size; the height and normal queries undo that offset.
+/// One patch of the grid. The position is the patch's centre; the height and normal queries step
+/// from its (minX, minZ) corner.
 /// </summary>
 struct sGeoMipmapPatch
 {
@@ -137,7 +137,7 @@ public class cGeoMipMapGrid : iWaterGeometry
 			for (int j = 0; j < this.xAxesPatchCount; j++)
 			{
 				Vector3 vector = new Vector3((float)j * this.xPatchSize, 0f, (float)i * this.zPatchSize);
-				this.patches[i * this.xAxesPatchCount + j].position = this.gridOrigin + vector + new Vector3(this.xPatchSize * 0.5f, 0f, -this.zPatchSize * 0.5f);
+				this.patches[i * this.xAxesPatchCount + j].position = this.gridOrigin + vector + new Vector3(this.xPatchSize * 0.5f, 0f, this.zPatchSize * 0.5f);
 			}
 		}
 		this.samplePos = new Vector3[3];
@@ -235,9 +235,9 @@ public class cGeoMipMapGrid : iWaterGeometry
 		int num3 = (int)(position.x / this.gridSizeX * (float)this.xAxesPatchCount);
 		int num4 = (int)(position.y / this.gridSizeZ * (float)this.zAxesPatchCount);
 		Vector3 position2 = this.patches[num4 * this.xAxesPatchCount + num3].position;
-		// The corner is offset -x/2 and +z/2 from the patch centre; cell offsets then come from
-		// the absolute difference to that corner.
-		Vector3 vector = new Vector3(-this.xPatchSize / 2f, 0f, this.zPatchSize / 2f);
+		// The (minX, minZ) corner is offset -x/2 and -z/2 from the patch centre; cell offsets then
+		// come from the absolute difference to that corner.
+		Vector3 vector = new Vector3(-this.xPatchSize / 2f, 0f, -this.zPatchSize / 2f);
 		Vector3 vector2 = position2 + vector;
 		Vector3 rhs = new Vector3(position.x, 0f, position.y);
 		Vector3 vector3 = vector2 - rhs;
@@ -317,7 +317,7 @@ public class cGeoMipMapGrid : iWaterGeometry
 			return 0f;
 		}
 		Vector3 position2 = this.patches[num4 * this.xAxesPatchCount + num3].position;
-		Vector3 vector = new Vector3(-this.xPatchSize * 0.5f, 0f, this.zPatchSize * 0.5f);
+		Vector3 vector = new Vector3(-this.xPatchSize * 0.5f, 0f, -this.zPatchSize * 0.5f);
 		Vector3 vector2 = position2 + vector;
 		Vector3 rhs = new Vector3(position.x, 0f, position.y);
 		Vector3 vector3 = vector2 - rhs;

@@ -248,11 +248,11 @@ public class cInverseFFT
 			{
 				if ((n + num34 & 1) == 1)
 				{
-					this.re[n * this.resolution + num34] *= 1f;
+					this.re[n * this.resolution + num34] *= -1f;
 				}
 				else
 				{
-					this.re[n * this.resolution + num34] *= -1f;
+					this.re[n * this.resolution + num34] *= 1f;
 				}
 			}
 		}

@@ -100,10 +100,10 @@ public class cNormalmapFFT : iNormalmap
 		{
 			for (int l = 0; l < this.resolution; l++)
 			{
-				// The z slope goes to x and the x slope to y, with z = 1 as up; this matches
-				// swappedNormal in the grid.
-				this.normalmapData[k * this.resolution + l].x = data2[k * this.resolution + l];
-				this.normalmapData[k * this.resolution + l].y = data[k * this.resolution + l];
+				// The z slope goes to x and the x slope to y, both scaled by the amplitude, with z = 1
+				// as up; this matches swappedNormal in the grid.
+				this.normalmapData[k * this.resolution + l].x = data2[k * this.resolution + l] * this.amplitude;
+				this.normalmapData[k * this.resolution + l].y = data[k * this.resolution + l] * this.amplitude;
 				this.normalmapData[k * this.resolution + l].z = 1f;
 				this.normalmapData[k * this.resolution + l].Normalize();
 			}
