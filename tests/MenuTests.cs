@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -151,11 +152,12 @@ public class MenuTests : IDisposable
 		Assert.Single(Directory.GetFiles(Path.Combine(data, "XML"), "*.wpc"));
 	}
 
-	static void Trip(string folder, string name, string level, string date, string time, string vessel, string evnt)
+	// Each trip's route image is as wide as given, which tells the routes apart.
+	static void Trip(string folder, string name, string level, string date, string time, string vessel, string evnt, int route)
 	{
 		File.WriteAllText(Path.Combine(folder, name + ".xml"), "<Trip><Level Name=\"" + level + "\" Index=\"1\"/><Departure Date=\"" + date + "\" Time=\"" + time
 			+ "\"/><Vessel Type=\"" + vessel + "\"/><Events>" + evnt + "</Events></Trip>");
-		File.WriteAllBytes(Path.Combine(folder, name + ".png"), new Texture2D(4, 4).EncodeToPNG());
+		File.WriteAllBytes(Path.Combine(folder, name + ".png"), new Texture2D(route, 4).EncodeToPNG());
 	}
 
 	[Fact]
@@ -163,9 +165,9 @@ public class MenuTests : IDisposable
 	{
 		string xml = Path.Combine(data, "XML");
 		Trip(xml, "01052025093000Opensea", "Open sea", "01/05/2025", "9:30", "Motor boat",
-			"<Event Time=\"125\" Type=\"2\" detailText=\"Hit the quay\" PosX=\"800\" PosZ=\"1600\"/>");
+			"<Event Time=\"125\" Type=\"2\" detailText=\"Hit the quay\" PosX=\"800\" PosZ=\"1600\"/>", 8);
 		Trip(xml, "02062025143000Coastalwaters", "Coastal waters", "02/06/2025", "14:30", "Sailing boat",
-			"<Event Time=\"60\" Type=\"3\" detailText=\"At the jetty\" PosX=\"900\" PosZ=\"1700\"/>");
+			"<Event Time=\"60\" Type=\"3\" detailText=\"At the jetty\" PosX=\"900\" PosZ=\"1700\"/>", 4);
 		Play.Load(0);
 		Play.Click("Start");
 		Play.Click("Logbook");
@@ -185,6 +187,9 @@ public class MenuTests : IDisposable
 		Assert.Equal(new[] { "02062025143000Coastalwaters.png", "02062025143000Coastalwaters.xml" },
 			Directory.GetFiles(xml, "0*").Select(Path.GetFileName).OrderBy(f => f));
 		Assert.False(Play.Shows("No trips saved yet."));
+		Host.Step(1);		// the trip left shows its own route, not the deleted one's
+		object intro = GameObject.Find("GUIObject").GetComponent(typeof(IntroGUI));
+		Assert.Equal(4, ((Texture2D)typeof(IntroGUI).GetField("routeTexture", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(intro)).width);
 
 		Play.Click("Select all");
 		Play.Click("Delete");

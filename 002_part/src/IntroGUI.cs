@@ -782,6 +782,8 @@ public partial class IntroGUI : MonoBehaviour
 					fiarr2[c].Delete();
 					selectedTripIndex = 0;
 					selectedEventIndex = -1;
+					Destroy (routeTexture);
+					routeTexture = null;
 				}
 			}
 			TripMarked = null;
@@ -799,8 +801,8 @@ public partial class IntroGUI : MonoBehaviour
 			selTrip = savedTrips[selectedTripIndex];
 			
 			string currentTripPath = fiarr2[selectedTripIndex].FullName;
-			// The route image is decoded only once per selection. TripSelectionField destroys it
-			// and sets it to null when the selection changes, which forces a reload.
+			// The route image is decoded only once per selection. TripSelectionField and Delete destroy
+			// it and set it to null when the selection changes, which forces a reload.
 			if(routeTexture==null)
 			{	
 				byte[] fileData = File.ReadAllBytes(currentTripPath);
