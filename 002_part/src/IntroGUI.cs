@@ -131,6 +131,7 @@ public partial class IntroGUI : MonoBehaviour
 				 this.GUILines.Add(currentLine);
 			 }
 		 }
+		 sr.Close();
 		/*********************************************************************/
 
 		//Für Mac und Windowsbuilds ebenfalls XML-Pfad auf externen Datenträger verlegen
@@ -194,7 +195,7 @@ public partial class IntroGUI : MonoBehaviour
 				// IMGUI. Removal therefore depends on an event still being present at this point.
 				if(Event.current.type == EventType.mouseDown)
 				{
-					for(int i = 0; i < LSB.valpass.waypoints.Count; i++)
+					for(int i = LSB.valpass.waypoints.Count-1; i >= 0; i--)
 					{
 
 						Waypoint tempWPt = (Waypoint)LSB.valpass.waypoints[i];
@@ -208,8 +209,7 @@ public partial class IntroGUI : MonoBehaviour
 						if(WPtRect.Contains(currentMousePos))
 						{
 
-							// Removing inside a forward loop shifts the following entries down, so
-							// the entry right after a removed one is skipped in this pass.
+							// The loop runs backwards, so a removal shifts only entries already tested.
 							LSB.valpass.waypoints.RemoveAt(i);
 						}
 					}
@@ -1555,7 +1555,7 @@ public partial class IntroGUI : MonoBehaviour
 		{
 			string someFilePath = fiarr[count].FullName;
 
-			TextReader tr = new StreamReader(someFilePath);
+			using TextReader tr = new StreamReader(someFilePath);
 			XmlReader reader = System.Xml.XmlReader.Create(tr);
 
 			XmlDocument xDokument = new System.Xml.XmlDocument();
@@ -1593,7 +1593,6 @@ public partial class IntroGUI : MonoBehaviour
 				results[count].waypoints[innerCount].rect2d.height = float.Parse(waypoint.GetAttribute ("RectH"));
 
 			}
-			tr.Close ();
 		}
 		return results;
 	}
