@@ -132,7 +132,7 @@ public class CourseAndMissionTests
 	}
 
 	[Fact]
-	public void BuoyMissionReleasesTheFreighterOnThrottleAndTheFerryTenSecondsLaterAndClosesByErrors()
+	public void BuoyMissionReleasesTheFreighterOnThrottleAndTheFerryTenSecondsLaterClosesByErrorsAndRestarts()
 	{
 		CastOffMission("BuoyMission");
 		Assert.NotNull(Boat.GetComponent(typeof(MotorBoat)));
@@ -158,6 +158,15 @@ public class CourseAndMissionTests
 		MoveBoat(new Vector3(90f, 10f, 1600f));
 		Assert.True(Play.Shows("Run aground!"));
 		Assert.True(Briefing(114));
+
+		// The finished mission restarted from the pause menu: boat on the start point, marker and arrow on checkpoint 1.
+		Host.HoldKey("escape", 1);
+		Host.Step(1);
+		Play.Click("Restart");
+		Host.Step(1);
+		AssertAt(Mission.transform.Find("StartPoint").position, Boat.transform);
+		AssertAt(Mission.Checkpoints[1].transform.position, Marker);
+		Assert.True(Boat.transform.Find("PlayerCamera/CheckpointArrow").renderer.enabled, "the arrow should show again");
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -731,13 +731,14 @@ public partial class PlayStateGUI : MonoBehaviour {
 					mission.Awake();
 					mission.Start();
 					_Player.currentShip = mission.defaultShipType;//set player ship according to current scenario selection
+					checkpointMode = true; //a finished mission left checkpoint mode; the restarted one needs it again
 					Vector3 checkPosition = GameObject.FindWithTag("MissionObject").transform.Find("StartPoint").position; 
 					_Player.reset(checkpointMode,GameObject.FindWithTag("MissionObject").transform.Find("StartPoint").position, mission.defaultRotation); //reset player according to current position and rotation
 					_Player.steerFactor = 0;
 					_Player.throttleFactor = 0;
 					Tcheckpoint = transform.Find("Checkpoint");
-					// checkpoint is not updated in mission mode, so the marker goes back to
-					// wherever it was last placed.
+					// checkpoint is not set in mission mode, so the marker goes to the origin here;
+					// the mission's next Update (firstRun, set by Awake above) puts it on checkpoint 1.
 					Tcheckpoint.position = checkpoint;
 					Tcheckpoint.renderer.enabled = true;
 					Tcheckpoint.renderer.material.color = new Color(1f, 0.7647059f, 0.1764706f);
