@@ -182,9 +182,8 @@ public partial class PlayStateGUI : MonoBehaviour {
 	/// </summary>
 	public void AdvanceCheckpoint(){ //used when next checkpoint is reached
 		float time = Time.timeSinceLevelLoad;
-		// The time shown here is Time.timeSinceLevelLoad, which counts from level load. It is not
-		// offset by accumulatedTimesSinceLevelLoad the way the top bar timer is.
-		string detailText = getGUIText(47) + currentCheckpointIndex + getGUIText(48) + FormatTime(Time.timeSinceLevelLoad); //"Checkpoint " +  + " passed in "
+		// The time shown counts from the last restart, like the top bar timer.
+		string detailText = getGUIText(47) + currentCheckpointIndex + getGUIText(48) + FormatTime(Time.timeSinceLevelLoad-accumulatedTimesSinceLevelLoad); //"Checkpoint " +  + " passed in "
 		LogEventType type = LogEventType.PassedCheckpoint;
 		EventMessage eventMessage = new EventMessage(time, detailText, type, new Vector2(target.transform.position.x,target.transform.position.z)); //create new Eventmessage with coordinates of passed checkpoint
 		AddEvent(eventMessage); //add eventmessage to Event ArrayList
@@ -716,6 +715,10 @@ public partial class PlayStateGUI : MonoBehaviour {
 					Tcheckpoint.position = checkpoint;
 					Tcheckpoint.renderer.enabled = true;
 					Tcheckpoint.gameObject.active = true;
+					Tcheckpoint.renderer.material.color = new Color(1f, 0.7647059f, 0.1764706f);
+					if(currentCheckpointIndex == passedValues.waypoints.Count-1){
+						Tcheckpoint.renderer.material.color = Color.red;
+					}
 					gameObject.BroadcastMessage("resetTarget");
 					showMessageWindow = false;
 					gamePaused = false;
