@@ -670,9 +670,9 @@ public partial class PlayStateGUI : MonoBehaviour {
 		// counts from the most recent restart.
 		GUI.Label(outputRect5, getGUIText(4) + FormatTime(Time.timeSinceLevelLoad-accumulatedTimesSinceLevelLoad),GUI.skin.customStyles[28]); //current time output , substracting the checkpoint time if any
 		Rect outputRect6 = new Rect(Screen.width-430,28,120,21); //top bar distance travelled (before since last checkpoint)
-		// coveredDistance is in metres, and multiplying by 0.0005154 gives nautical miles. 1940 m
+		// coveredDistance is in metres, and multiplying by 0.00053996 gives nautical miles. 1852 m
 		// shows as 1.00 nm.
-		GUI.Label(outputRect6,  getGUIText(5) + (coveredDistance*0.0005154f).ToString("f2")+ " nm",GUI.skin.customStyles[28]);
+		GUI.Label(outputRect6,  getGUIText(5) + (coveredDistance*0.00053996f).ToString("f2")+ " nm",GUI.skin.customStyles[28]);
 		
 		string tempSzenarioString = "";
 		// This condition is stricter than the one in Awake. Inside the editor it always shows the
@@ -1057,11 +1057,11 @@ public partial class PlayStateGUI : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Minutes and seconds come from the rounded total, and tenths come from the truncated
-	/// fraction. So 59.6 s shows as 01:00:6.
+	/// Minutes and seconds come from the truncated total, and tenths come from the truncated
+	/// fraction. So 59.6 s shows as 00:59:6.
 	/// </summary>
 	private string FormatTime(float time){ //used to format time for minutes:seconds:tenth seconds or minuts: tenth minutes, which is a good format for gameplay time
-		int mins = Mathf.RoundToInt(time);
+		int mins = (int)time;
 		int minutes = mins / 60 ;
 		int seconds = mins % 60;
 		int intTime = (int)time;
