@@ -459,8 +459,8 @@ public partial class PlayStateGUI : MonoBehaviour {
 	
 	/// <summary>
 	/// The heading is computed as 90 minus the Unity yaw, wrapped into 0..360. A log entry is made
-	/// only if it moved more than 10° since the last sample. The difference is not wrapped, so
-	/// going from 359° to 2° counts as a 357° change.
+	/// only if it moved more than 10° since the last sample. A change across north counts the
+	/// short way, so going from 359° to 2° counts as a 3° change.
 	/// </summary>
 	private void checkCourse(){ //method that logs course changes of more than ten degrees for Logbook
 		Vector3 pos = target.transform.position;  //check target orientation
@@ -472,7 +472,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 		if(rot<0)
 			rot += 360;
 		
-		if(Mathf.Abs(rot-oldTargetRot)>10){
+		if(Mathf.Abs(rot-oldTargetRot)>10 && Mathf.Abs(rot-oldTargetRot)<350){
 			currentTrip.Events.Add(new EventMessage(Time.timeSinceLevelLoad, getGUIText(40) + rot.ToString("f0") + "°", LogEventType.ChangeCourse, new Vector2(target.transform.position.x,target.transform.position.z)));
 		}
 		
