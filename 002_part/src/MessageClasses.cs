@@ -10,7 +10,8 @@ public class LevelLimitBehaviour: MonoBehaviour
 	
 	void Start(){
 		PSGUI = GameObject.Find("RootObject").GetComponent(typeof(PlayStateGUI)) as PlayStateGUI;
-		target = GameObject.FindWithTag("Player").collider;
+		if(GameObject.FindWithTag("Player") != null) //the player ship may be created later, OnCollisionStay looks it up then
+			target = GameObject.FindWithTag("Player").collider;
 	}
 	
 	/// <summary>

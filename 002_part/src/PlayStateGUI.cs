@@ -410,8 +410,8 @@ public partial class PlayStateGUI : MonoBehaviour {
 		
 		radBehav = target.GetComponent(typeof(RadarBehaviour)) as RadarBehaviour; //get Radar script
 		
-		// Only the English file is read, and the reader is never closed. Any line that contains //
-		// anywhere is dropped, so indices used by getGUIText count only the remaining lines.
+		// Only the English file is read. Any line that contains // anywhere is dropped, so indices
+		// used by getGUIText count only the remaining lines.
 		StreamReader strmReader = new StreamReader(Application.dataPath + "/Resources/GUIStrings/PlayGUI_en.txt"); //load localization strings for this ui state
 		GUILines = new ArrayList();
 		EventMessages = new ArrayList();
@@ -424,6 +424,7 @@ public partial class PlayStateGUI : MonoBehaviour {
 				GUILines.Add(line); //add lines of text to array
 			}
         }
+		strmReader.Close();
 		
 		// The logbook names levels by build index minus one. Level 1 maps to entry 0, the text at
 		// index 80.
