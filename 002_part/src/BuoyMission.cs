@@ -149,7 +149,7 @@ public class BuoyMission : Mission
 		if(checkpointIndex < Checkpoints.Length)
 		{
 			Tcheckpoint.position = Checkpoints[checkpointIndex].transform.position;
-		}else
+		}else if(checkpointIndex == Checkpoints.Length)
 		{
 			// Hiding the marker and leaving checkpoint mode marks the mission as done.
 			Tcheckpoint.renderer.enabled = false;

@@ -85,11 +85,11 @@ public class Mission : MonoBehaviour
 		//This method should be called by the checkpoint GameObjects. Once all checkpoints are reached the mission is accomplished...
 		checkpointIndex += 1;
 		// Once the index reaches Checkpoints.Length the marker hides and the finish sound plays;
-		// further calls replay it.
+		// further calls (the checkpoints' triggers stay active) only reopen the briefing.
 		if(checkpointIndex < Checkpoints.Length)
 		{
 			Tcheckpoint.position = Checkpoints[checkpointIndex].transform.position;
-		}else
+		}else if(checkpointIndex == Checkpoints.Length)
 		{
 			Tcheckpoint.renderer.enabled = false;
 			PSGUI.checkpointMode = false;
