@@ -51,6 +51,15 @@ public class ChartAndBerthTests
 		Assert.True(Play.Shows("No berth within reach"));
 		Play.Click("Berth / cast off");
 		Assert.Null(boat.GetComponent(typeof(SpringJoint)));
+
+		Place(new Vector3(1600f, 10.5f, 1600f), 0f);
+		Host.Step(32);	// in reach from the next check to the frame of the one after it
+		Assert.True(Play.Shows("Alongside, port side to"));
+		Place(new Vector3(1630f, 10.5f, 1600f), 0f);
+		Play.Click("Berth / cast off");	// pressed as that check drops the points: no side the frame after
+		Host.Step(1);
+		Assert.Empty(Host.exceptions);
+		Assert.Equal(Vector3.zero, rope.positions[1]);	// no rope drawn to the last berth's mooring point
 	}
 
 	[Fact]

@@ -161,9 +161,9 @@ public class AnlegeBehaviour : MonoBehaviour {
 	// The heart and soul of the script.
 	// We calculate the ship rest points and then connect them with the near berth rest points by placing constantforces and springforces.
 	private void berth () {
-		// Attaching happens once, on the frame wantsToBerth becomes true; later frames only redraw
-		// the ropes.
-		if (this.wantsToBerth && !this.isBerthed) {
+		// Attaching happens once, on the first frame with wantsToBerth set and a berth side known;
+		// later frames only redraw the ropes.
+		if (this.wantsToBerth && !this.isBerthed && this.currentBerthRot != AnlegeRotation.NA) {
 			if (this.currentBerthRot == AnlegeRotation.LANG_BB || this.currentBerthRot == AnlegeRotation.LANG_STB) {
 				
 				float lowestDistance = float.PositiveInfinity;
