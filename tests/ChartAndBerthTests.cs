@@ -90,6 +90,10 @@ public class ChartAndBerthTests
 		Assert.Equal(6000f, spring.spring);
 		Assert.Null(boat.GetComponent(typeof(ConstantForce)));
 		Assert.True((bool)ignoreSteer.GetValue(motor));
+		int ropes = 0;
+		foreach (string point in new[] { "Bb_Vor", "Stb_Vor", "Bb_Ach", "Stb_Ach" })
+			if (Rope("AnlegePunkt_" + point).positions[1] != Vector3.zero) ropes++;
+		Assert.Equal(3, ropes);	// one from each of the three ship points nearest a mooring point
 		Play.Click("Berth / cast off");
 		Assert.False((bool)ignoreSteer.GetValue(motor));
 		Assert.Null(boat.GetComponent(typeof(SpringJoint)));

@@ -145,13 +145,18 @@ public class AnlegeBehaviour : MonoBehaviour {
 			Component[] bPoints = target.Find("AnlegePunkte").GetComponentsInChildren(typeof(Transform));
 			foreach (Transform t in bPoints) {
 				// The squared distance times 1000 becomes the sort key, so the list is ordered
-				// nearest first; e.g. 2.5 squared units gives the key 2500. Points at the same
+				// nearest first; e.g. 2.5 squared units gives the key 2500. Each ship point is kept
+				// once, under its distance to the nearest mooring point. Points at the same
 				// truncated distance share a key, and only the first one is kept.
 				int posInList = (int)((gameObj.transform.position - t.position).sqrMagnitude * 1000);
 				if (t.name == "AnlegePunkte") {
 					continue;
 				} 
-				if(!this.sortedShipBerthPoints.ContainsKey(posInList)) {
+				int listIndex = this.sortedShipBerthPoints.IndexOfValue(t.gameObject);
+				if(!this.sortedShipBerthPoints.ContainsKey(posInList) && (listIndex == -1 || (int)this.sortedShipBerthPoints.GetKey(listIndex) > posInList)) {
+					if (listIndex != -1) {
+						this.sortedShipBerthPoints.RemoveAt(listIndex);
+					}
 					this.sortedShipBerthPoints.Add(posInList, t.gameObject);
 				}
 			}
