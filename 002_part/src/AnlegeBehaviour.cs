@@ -172,15 +172,12 @@ public class AnlegeBehaviour : MonoBehaviour {
 			if (this.currentBerthRot == AnlegeRotation.LANG_BB || this.currentBerthRot == AnlegeRotation.LANG_STB) {
 				
 				float lowestDistance = float.PositiveInfinity;
-				// Each new GameObject() adds an empty object to the scene, and it stays there if
-				// no point is chosen.
-				GameObject lowestGameObject = new GameObject();
+				GameObject lowestGameObject = null;
 				connectedObjects = new GameObject[6];
 				
 				foreach (GameObject gameObj in this.currentMarkupObjects) {
-					// Along the side, ship points 2 and 3 in distance order get the nearest
-					// mooring point, and point 0 the farthest, because the third search maximises
-					// the distance.
+					// Along the side, ship points 2, 3 and 0 in distance order each get their
+					// nearest mooring point.
 					GameObject go = sortedShipBerthPoints.GetByIndex(2) as GameObject;
 					if (lowestDistance > (gameObj.transform.position - go.transform.position).sqrMagnitude) {
 						lowestDistance = (gameObj.transform.position - go.transform.position).sqrMagnitude;
@@ -204,10 +201,10 @@ public class AnlegeBehaviour : MonoBehaviour {
 				connectedObjects[3] = lowestGameObject;
 				
 				// AddBerthingConstatForce
-				lowestDistance = 0.0f;
+				lowestDistance = float.PositiveInfinity;
 				foreach (GameObject gameObj in this.currentMarkupObjects) {
 					GameObject go = sortedShipBerthPoints.GetByIndex(0) as GameObject;
-					if (lowestDistance < (gameObj.transform.position - go.transform.position).sqrMagnitude) {
+					if (lowestDistance > (gameObj.transform.position - go.transform.position).sqrMagnitude) {
 						lowestDistance = (gameObj.transform.position - go.transform.position).sqrMagnitude;
 						lowestGameObject = gameObj;
 					}
@@ -239,7 +236,7 @@ public class AnlegeBehaviour : MonoBehaviour {
 			else if (this.currentBerthRot == AnlegeRotation.BREIT_VORNE || this.currentBerthRot == AnlegeRotation.BREIT_ACHTERN) {
 				connectedObjects = new GameObject[6];
 				float lowestDistance = float.PositiveInfinity;
-				GameObject lowestGameObject = new GameObject();
+				GameObject lowestGameObject = null;
 				
 				// AddBerthingSpringJoints
 				foreach (GameObject gameObj in this.currentMarkupObjects) {
@@ -289,10 +286,9 @@ public class AnlegeBehaviour : MonoBehaviour {
 			this.isBerthed = true;
 		}
 		else if (!this.wantsToBerth && this.isBerthed) {
-			// The sorted list was cleared at the end of the previous Update and is only refilled
-			// while a berth is possible, so it may be empty here.
-			for (int i = 0; i < sortedShipBerthPoints.Count; i++) {
-				GameObject go = sortedShipBerthPoints.GetByIndex(i) as GameObject;
+			// The ropes hang from the ship points at the even indexes of connectedObjects.
+			for (int i = 0; i < connectedObjects.Length; i += 2) {
+				GameObject go = connectedObjects[i];
 				(go.renderer as LineRenderer).SetPosition(0, Vector3.zero);
 				(go.renderer as LineRenderer).SetPosition(1, Vector3.zero);
 			}
