@@ -269,4 +269,18 @@ public class TrafficTests
 		Play.Click("Logbook");
 		Assert.True(Play.Shows("Collision!"));
 	}
+
+	[Fact]
+	public void NPCShipTakesOverABodyItsHullAlreadyHas()
+	{
+		Level(2, 0);
+		GameObject ship = null;
+		Host.Build(() => (ship = Scenes.BuildNPCBoat("Ship")).AddComponent(typeof(NPCShip)));
+		ship.transform.position = new Vector3(1700f, 0f, 1700f);
+		Host.Step(3);
+		Assert.Empty(Host.exceptions);
+		Assert.True(ship.rigidbody.isKinematic);
+		cGeoMipMapGrid grid = ((WaterObjectAquatica)GameObject.Find("WaterObject").GetComponent(typeof(WaterObjectAquatica))).getWaterGrid();
+		Assert.Equal(10f + grid.GetHeightAtPosition(new Vector2(1700f, 1700f)), ship.transform.position.y, 3);
+	}
 }

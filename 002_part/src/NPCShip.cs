@@ -17,9 +17,8 @@ public class NPCShip : MonoBehaviour
     {
         if (base.rigidbody)
         {
-            // Destroy only runs at the end of the frame, so the rigidbody still exists for the
-            // check below and its settings are what get changed here.
-            UnityEngine.Object.Destroy(base.rigidbody);
+            // Removed at once, so the check below adds a fresh rigidbody in its place.
+            UnityEngine.Object.DestroyImmediate(base.rigidbody);
         }
 
         if (base.rigidbody == null)
