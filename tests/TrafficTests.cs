@@ -271,6 +271,26 @@ public class TrafficTests
 	}
 
 	[Fact]
+	public void PursuersComeUpOnTheWaterOutOfSightAndEachDrivesItsOwnSpray()
+	{
+		Level(2, 0);
+		// The player lies 150 m off the west shore, whose land (above the water at 10) reaches x = 100.
+		Transform player = GameObject.FindWithTag("Player").transform;
+		player.position = new Vector3(150f, 10f, 1600f);
+		Transform[] boats = new Transform[20];
+		for (int i = 0; i < boats.Length; i++)
+			boats[i] = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Bert450ForPrefab"))).transform;
+		Host.Step(1);
+		Plane[] view = GeometryUtility.CalculateFrustumPlanes(Camera.main);
+		foreach (Transform boat in boats)
+		{
+			Assert.True(Terrain.activeTerrain.SampleHeight(boat.position) <= 10f, "on land at " + boat.position);
+			Assert.False(GeometryUtility.TestPlanesAABB(view, new Bounds(boat.position, Vector3.zero)), "in sight at " + boat.position);
+			Assert.True(((ParticleEmitter)boat.GetComponentInChildren(typeof(ParticleEmitter))).emitted > 0);
+		}
+	}
+
+	[Fact]
 	public void NPCShipTakesOverABodyItsHullAlreadyHas()
 	{
 		Level(2, 0);

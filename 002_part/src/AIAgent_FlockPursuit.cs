@@ -96,8 +96,7 @@ public class AIAgent_FlockPursuit : MonoBehaviour
         waitingTime = 0;
         audio.velocityUpdateMode = AudioVelocityUpdateMode.Fixed;
 
-        GameObject engineSpumeObj = GameObject.FindGameObjectsWithTag("EngineSpume")[0];
-        engineSpume = engineSpumeObj.particleEmitter;
+        engineSpume = GetComponentInChildren(typeof(ParticleEmitter)) as ParticleEmitter;
     }
 
     OSVector3[] convertFromUnityPathArray(Vector3[] ar)
@@ -118,9 +117,9 @@ public class AIAgent_FlockPursuit : MonoBehaviour
     
     /// <summary>
     /// Moves the boat to random points around the player, up to four times stopRadius away, hidden
-    /// by zero scale. The loop repeats only while the boat is in the camera frustum and the last
-    /// sample was over land (height above 10). Each pass shrinks the radius by a tenth of
-    /// stopRadius, so after ten passes the factor is zero or below.
+    /// by zero scale. The loop repeats while the boat is in the camera frustum or the last sample
+    /// was over land (height above 10). Each pass shrinks the radius by a tenth of stopRadius, so
+    /// after ten passes the factor is zero or below and the points spread out again.
     /// </summary>
     void getStartPosition()
     {
@@ -134,6 +133,7 @@ public class AIAgent_FlockPursuit : MonoBehaviour
             // Zero scale keeps the boat from showing while it is being placed; scale goes back to
             // one after the loop.
             myTransform.localScale = Vector3.zero;
+            land = false;
             myTransform.position = targetVehicle.transform.position + getRandomPosition(radiusdecreaser * 4);
             Vector3 unit_pos_flat = transform.position;
             unit_pos_flat.y = 0.0f;
@@ -144,7 +144,7 @@ public class AIAgent_FlockPursuit : MonoBehaviour
             }  
             dec -= 0.1f;
             radiusdecreaser = stopRadius * dec;
-        } while (GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(Camera.main), myRenderer.bounds) && land != false);
+        } while (GeometryUtility.TestPlanesAABB(GeometryUtility.CalculateFrustumPlanes(Camera.main), myRenderer.bounds) || land != false);
         myTransform.localScale = Vector3.one;
     }
     
@@ -238,8 +238,7 @@ public class AIAgent_FlockPursuit : MonoBehaviour
 
         if (engineSpume == null)
         {
-            GameObject engineSpumeObj = GameObject.FindGameObjectsWithTag("EngineSpume")[0];
-            engineSpume = engineSpumeObj.particleEmitter;
+            engineSpume = GetComponentInChildren(typeof(ParticleEmitter)) as ParticleEmitter;
         }
 
         engineSpume.worldVelocity = particleVelocity;
