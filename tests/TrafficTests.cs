@@ -66,11 +66,15 @@ public class TrafficTests
 		Assert.True(Flat(boat.transform.position, player.position) > near + 5f);
 		Until(Time.time + 4f, () => boat.evasionCount == 10);
 		Assert.Equal(10, boat.evasionCount);
-		Until(Time.time + 7.5f, () => !boat);
+		boat.evasionTime = 6.95f;		// its flight ends early in a frame of five physics steps
+		Until(Time.time + 1f, () => !boat);
 		Assert.False(boat);
 		Assert.Equal(0, GameObject.Find("NPCs").transform.childCount);
 		// The count went down with it: the controller sends a new boat at its next five-second check.
 		Until(Time.time + 5f, () => GameObject.Find("NPCs").transform.childCount == 1);
+		Assert.Equal(1, GameObject.Find("NPCs").transform.childCount);
+		// It was counted out once, not in each later step of that frame: the next check sends none.
+		Until(Time.time + 5.5f);
 		Assert.Equal(1, GameObject.Find("NPCs").transform.childCount);
 	}
 

@@ -219,6 +219,7 @@ public class AIAgent_FlockPursuit : MonoBehaviour
                     // checkPopulation can create a replacement.
                     ShipControllerScript.InstanceDestroyed();
                     Destroy(gameObject);
+                    enabled = false;
                 }
             }
         }
