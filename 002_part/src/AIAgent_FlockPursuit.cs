@@ -167,6 +167,8 @@ public class AIAgent_FlockPursuit : MonoBehaviour
             if (waitingTime > 20.0f)
                 arrivingAtTerrainIntersection = false;
         }
+        else
+            waitingTime = 0;
 
         // fly normally
         bool arrived = (myTransform.position - targetPosition).sqrMagnitude > Mathf.Pow(stopRadius, 2);
@@ -468,8 +470,8 @@ public class AIAgent_FlockPursuit : MonoBehaviour
         {
             targetPosition = targetVehicle.position + getRandomPosition(stopRadius);
         }
-        while (targetPosition.x > 3200 && targetPosition.z > 3200 
-            && targetPosition.x < 0 && targetPosition.z < 0);
+        while (targetPosition.x > 3200 || targetPosition.z > 3200 
+            || targetPosition.x < 0 || targetPosition.z < 0);
     }
 
     public static Vector3 ToVector3(OSVector3 _in)
