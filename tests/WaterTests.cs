@@ -81,6 +81,7 @@ public class WaterTests
 		{
 			buoy = new GameObject("TestBuoy");
 			buoy.transform.position = new Vector3(1200f, 10f, 1200f);
+			buoy.transform.rotation = Quaternion.Euler(20f, 90f, 0f);
 			buoy.AddComponent(typeof(Rigidbody));
 			((Buoy)buoy.AddComponent(typeof(Buoy))).blendSpeed = 1f;
 		});
@@ -93,5 +94,8 @@ public class WaterTests
 			low = Math.Min(low, y); high = Math.Max(high, y);
 		}
 		Assert.True(high - low > 0.05f, "the buoy should ride the waves");
+		// Set in leaning, it settles upright on the water normal and keeps its heading.
+		Assert.True(Vector3.Dot(buoy.transform.up, grid.GetNormalAtPosition(new Vector2(1200f, 1200f))) > 0.9998f);
+		Assert.InRange(buoy.transform.eulerAngles.y, 89f, 91f);
 	}
 }

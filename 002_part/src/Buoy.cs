@@ -37,8 +37,8 @@ public class Buoy : MonoBehaviour {
 //rotate to water normal
 		var rot = Quaternion.identity;
 		
-		rot.SetFromToRotation(Vector3.up, waterObject.getWaterGrid().GetNormalAtPosition(new Vector2(myTransform.position.x, myTransform.position.z)));
+		rot.SetFromToRotation(myTransform.up, waterObject.getWaterGrid().GetNormalAtPosition(new Vector2(myTransform.position.x, myTransform.position.z)));
 	//Use the slerp function so I can treat it kind of like a ship hull
-		myRigidbody.MoveRotation(Quaternion.Slerp(myTransform.rotation, myTransform.rotation * rot, Time.deltaTime * blendSpeed));
+		myRigidbody.MoveRotation(Quaternion.Slerp(myTransform.rotation, rot * myTransform.rotation, Time.deltaTime * blendSpeed));
 	}
 }
