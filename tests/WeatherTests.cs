@@ -86,12 +86,15 @@ public class WeatherTests
 		Near(sphere, ((LensFlare)sun.GetComponent(typeof(LensFlare))).color);
 		Near(sphere, ((WaterObjectAquatica)GameObject.Find("WaterObject").GetComponent(typeof(WaterObjectAquatica))).sunLightColor);
 		Assert.Equal("Skydome", Mat("SkyDome").name);
-		// The star sphere turns with the hour, by tens of degrees between 3 h and noon.
+		// The star sphere turns with the hour, by tens of degrees between 3 h and noon and a few from noon to 13 h.
 		Host.Step(1);
 		Quaternion noon = GameObject.Find("Starfield").transform.rotation;
 		At(3f);
 		Host.Step(1);
 		Assert.True(Quaternion.Angle(noon, GameObject.Find("Starfield").transform.rotation) > 10f);
+		At(13f);
+		Host.Step(1);
+		Assert.InRange(Quaternion.Angle(noon, GameObject.Find("Starfield").transform.rotation), 3f, 8f);
 	}
 
 	[Fact]

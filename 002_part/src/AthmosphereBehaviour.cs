@@ -159,9 +159,9 @@ public class AthmosphereBehaviour : MonoBehaviour {
 					)
 				);
 			
-			float julianDay = getJulianDayFromGregorianDateTime ( this.year, this.month, this.day, this.UT * 3600 );
+			double julianDay = getJulianDayFromGregorianDateTime ( this.year, this.month, this.day, this.UT * 3600 );
 			int nTmpJD		= (int) julianDay;
-			float relDayTime = julianDay - nTmpJD;
+			float relDayTime = (float) (julianDay - nTmpJD);
 			
 			_StarfieldScript.setFogColorAlpha(1 - fogColor.a);
 			_StarfieldScript.setRelDayTime(relDayTime);
@@ -297,10 +297,11 @@ public class AthmosphereBehaviour : MonoBehaviour {
 	
 	// Julian day additional method with the seconds from midnight as input and minus 0.5 days
 	// Julian days starts at noon
-	private float getJulianDayFromGregorianDateTime (int year, int month, int day, float secondsFromMidnight) {
+	// A double, since a float near 2.45 million days keeps the day only to a quarter.
+	private double getJulianDayFromGregorianDateTime (int year, int month, int day, float secondsFromMidnight) {
 		int jdn 		= getJulianDayFromGregorianDate(year, month, day);
 		float jdfrac 	= (secondsFromMidnight / 86400.0f) - 0.5f;
-		return jdn + jdfrac;
+		return jdn + (double) jdfrac;
 	}
 	
 	// Calculates a gregorian date from the julian day.
