@@ -118,6 +118,6 @@ public class FloatableWater : MonoBehaviour
 	/// </param>
 	public float evaluateWaveDerivSharp( Wave w, Vector2 pos, float t, float k ) {
 		// For k below 1, a zero base at the trough makes the power term infinite.
-		return k*w.freq*w.amp * Mathf.Pow(Mathf.Sin(Vector2.Dot(w.dir, pos)*w.freq+t*w.phase) * 0.5f + 0.5f, k-1)* Mathf.Cos(Vector2.Dot(w.dir, pos)*w.freq+t*w.phase);
+		return 0.5f*k*w.freq*w.amp * Mathf.Pow(Mathf.Sin(Vector2.Dot(w.dir, pos)*w.freq+t*w.phase) * 0.5f + 0.5f, k-1)* Mathf.Cos(Vector2.Dot(w.dir, pos)*w.freq+t*w.phase);
 	}
 }
