@@ -43,6 +43,13 @@ public class LODMaster : MonoBehaviour {
 		
 		for(int i=0; i< lodObjs.Length; i++){
 		
+			// An object destroyed in play leaves the list; the last entry takes its place.
+			if(!lodObjs[i].trans){
+				lodObjs[i--] = lodObjs[lodObjs.Length-1];
+				System.Array.Resize(ref lodObjs, lodObjs.Length-1);
+				continue;
+			}
+			
 			// Squared distance avoids a square root; the bounds are squared to match, e.g.
 			// maxDistance 50 is compared against 2500.
 			currentDistance = (lodObjs[i].trans.position - Camera.main.transform.position).sqrMagnitude;
