@@ -82,6 +82,9 @@ public class Player : MonoBehaviour {
 		// Assumes exactly one object tagged "Player" exists; if none is found this throws before
 		// anything is swapped.
 		GameObject tmpPlayerPrefab = (GameObject)GameObject.FindWithTag("Player");
+		// Deactivated first, as in reset, so the tag search below finds the new boat and not the
+		// old one, whose Destroy waits for the end of the frame.
+		tmpPlayerPrefab.active = false;
 		Vector3 pos = tmpPlayerPrefab.transform.position;
 		if (currentShip == PlayershipType.Bert450_Motorboot)
 		{
