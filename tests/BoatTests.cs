@@ -149,6 +149,21 @@ public class BoatTests
 		Slide(2, 0.99f);
 		Host.Step(150);
 		Assert.True(Knots() < 0.5f, "head to wind " + Knots());
+
+		// Luffing, the mainsail's morpher runs through its stages and back; where it turns, the sail keeps its shape.
+		MeshMorpher morpher = (MeshMorpher)Boat.transform.Find("GrossSegel").GetComponent(typeof(MeshMorpher));
+		Mesh sail = Boat.transform.Find("GrossSegel").GetComponent<MeshFilter>().mesh;
+		int turns = 0;
+		for (int i = 0; i < 120; i++)
+		{
+			bool forward = morpher.animateForward;
+			float x = sail.vertices[0].x;
+			Host.Step(1);
+			if (morpher.animateForward == forward) continue;
+			turns++;
+			Assert.InRange(sail.vertices[0].x - x, -0.05f, 0.05f);
+		}
+		Assert.True(turns >= 2);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -75,10 +75,12 @@ public class MeshMorpher : MonoBehaviour
 			if (m_AutomaticTime >= 1f){
 				m_AutomaticTime = 0f;
 				currentAnimationIndex++;
-				// Past the last stage the direction flips and the index steps back to lastIndex.
+				// Past the last stage the direction flips and the index steps back to lastIndex,
+				// one step before that stage's end (SetMorph shows t 1 as the start shape).
 				if(currentAnimationIndex > lastAutoAnimIndex){
 					animateForward = false;
 					currentAnimationIndex -= 1;
+					m_AutomaticTime = 1f - Time.deltaTime * Windpower * 2;
 				}	
 			}
 			SetMorph(m_AutomaticTime);
@@ -92,10 +94,11 @@ public class MeshMorpher : MonoBehaviour
 				m_AutomaticTime += 1;
 				currentAnimationIndex -= 1;
 				// Below the first stage the direction flips forward and the index stays at
-				// firstIndex.
+				// firstIndex, from that stage's start.
 				if(currentAnimationIndex < firstAutoAnimIndex){
 					animateForward = true;
 					currentAnimationIndex += 1;
+					m_AutomaticTime = 0f;
 				}	
 			}
 			SetMorph(m_AutomaticTime);
