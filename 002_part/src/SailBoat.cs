@@ -459,7 +459,7 @@ public class SailBoat : Ship {
 		if(Input.GetKeyDown(KeyCode.LeftControl) || Input.GetKeyDown(KeyCode.RightControl))
 		{
 			setThrottle (0);
-			myTransform.Find("Segler_Lenker").localRotation = Quaternion.identity;
+			myTransform.Find("Segler_Gas").localRotation = Quaternion.AngleAxis(311, Vector3.right);
 		}
 		
 		if (Input.GetKey (KeyCode.R)) {
