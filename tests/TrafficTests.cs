@@ -114,7 +114,7 @@ public class TrafficTests
 			for (int i = 0; i < 3; i++)
 			{
 				stations[i] = new GameObject("Station" + i);
-				stations[i].transform.position = new Vector3(1700f + 40f * (i & 1), 10f, 1800f + 40f * (i >> 1));
+				stations[i].transform.position = new Vector3(1700f + 40f * (i >> 1), 10f, 1800f - 40f * (i & 1));
 			}
 			ship = (AIAgent_Pedestrian)Scenes.BuildNPCBoat("RouteShip").AddComponent(typeof(AIAgent_Pedestrian));
 			ship.PathObjects = stations;
@@ -137,6 +137,11 @@ public class TrafficTests
 		// Past the last station it is put back at the first and heads for the second again.
 		Assert.True(Flat(ship.transform.position, stations[0].transform.position) < 5f);
 		Assert.Single(ship.audio.oneShots);
+		// Turned away from its station, with a turn of more than five degrees a step: it stops while it turns, then goes on.
+		ship.rotationSpeed = 5f;
+		ship.transform.rotation = Quaternion.LookRotation(ship.transform.position - stations[1].transform.position);
+		Until(Time.time + 10f, () => ship.currentPathStation == 2);
+		Assert.Equal(2, ship.currentPathStation);
 	}
 
 	static Node NodeAt(Pathfinding graph, float x, float z)

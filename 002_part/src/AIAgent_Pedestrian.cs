@@ -181,7 +181,7 @@ public class AIAgent_Pedestrian : MonoBehaviour
 
     int Locomotion(Vector3 velocity)
     {
-        Quaternion targetRotation = Quaternion.identity;
+        Quaternion targetRotation = myTransform.rotation;
 
         // Calculate the new rotation
         if (velocity.sqrMagnitude > 0)
@@ -221,7 +221,7 @@ public class AIAgent_Pedestrian : MonoBehaviour
         
         float rotationChange = Quaternion.Angle(myTransform.rotation, newRot);
         // This boat's speed is not halved. A 5 degree turn in one step stops it.
-        currentSpeed = Mathf.Min(maxSpeed, maxSpeed - maxSpeed * (rotationChange / 5));
+        currentSpeed = Mathf.Clamp(maxSpeed - maxSpeed * (rotationChange / 5), 0, maxSpeed);
 
         // sets the normal
         myRigidbody.MoveRotation(Quaternion.Slerp(newRot, newRot * Surf_normAlign, Time.deltaTime * normalAmount));
