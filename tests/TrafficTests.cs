@@ -214,7 +214,7 @@ public class TrafficTests
 	[Fact]
 	public void ControllersRouteBoatFollowsItsRouteStopByStopLeavesAtItsEndAndIsReplaced()
 	{
-		Level(2, 1, 232);		// the controller's boat is a route boat, on a route of four points along the south edge
+		Level(2, 1, 1882);		// the controller's boat is a route boat, on a route of four points along the south edge
 		Transform npcs = GameObject.Find("NPCs").transform;
 		SeekAndArrive boat = (SeekAndArrive)npcs.GetComponentInChildren(typeof(SeekAndArrive));
 		Vector3[] route = boat.Path;
@@ -311,5 +311,19 @@ public class TrafficTests
 		Assert.True(ship.rigidbody.isKinematic);
 		cGeoMipMapGrid grid = ((WaterObjectAquatica)GameObject.Find("WaterObject").GetComponent(typeof(WaterObjectAquatica))).getWaterGrid();
 		Assert.Equal(10f + grid.GetHeightAtPosition(new Vector2(1700f, 1700f)), ship.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void RouteBoatFromTheSouthEdgeNeverEndsThereInItsStartsColumn()
+	{
+		Level(2, 1, 232);
+		SeekAndArrive boat = (SeekAndArrive)GameObject.Find("NPCs").transform.GetComponentInChildren(typeof(SeekAndArrive));
+		// The route test draws end points until one passes: two on the south edge lie in different 100 m columns.
+		for (int i = 0; i < 100; i++)
+		{
+			boat.spawn();
+			if (boat.startPoint.z < 1000f && boat.endPoint.z < 1000f)
+				Assert.NotEqual((int)boat.startPoint.x / 100, (int)boat.endPoint.x / 100);
+		}
 	}
 }

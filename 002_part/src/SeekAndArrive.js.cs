@@ -199,7 +199,8 @@ public class SeekAndArrive : MonoBehaviour {
 			renderer.material = MaterialPool[0];
 		}
 		
-		// endPoint starts equal to startPoint, so the route loop below always runs at least once.
+		// endPoint starts equal to startPoint; the route loop below runs at least once (its indices start at 0)
+		// and draws endPoint again until the drawn one passes the route test.
 		endPoint = startPoint;
 		
 		//only if these indices are on the same line will the route be considered valid
@@ -212,14 +213,14 @@ public class SeekAndArrive : MonoBehaviour {
 			|| ( startyIndex+endyIndex < 1000 && (startxIndex == endxIndex || endxIndex == endyIndex) )
 			)
 		{
+			k = (int)(Random.value*(nSpawns-1));
+			endPoint = spawnPoints[k].transform.position + getRandomPosition(stopRadius);
+			
 			startxIndex = getWayPointIndex(startPoint.x);
 			startyIndex = getWayPointIndex(startPoint.z);
 			
 			endxIndex = getWayPointIndex(endPoint.x);
 			endyIndex = getWayPointIndex(endPoint.z);
-			
-			k = (int)(Random.value*(nSpawns-1));
-			endPoint = spawnPoints[k].transform.position + getRandomPosition(stopRadius);
 		}
 		
 		
