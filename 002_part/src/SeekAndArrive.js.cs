@@ -88,8 +88,10 @@ public class SeekAndArrive : MonoBehaviour {
 	int  Locomotion ( Vector3 velocity ){
 		
 		
-		//calculate target rotation
-		Quaternion targetRotation = Quaternion.LookRotation ( velocity.normalized );
+		//calculate target rotation (with no velocity the boat keeps its heading)
+		Quaternion targetRotation = transform.rotation;
+		if(velocity.sqrMagnitude > 0)
+			targetRotation = Quaternion.LookRotation ( velocity.normalized );
 		//slow rotation using quaternion.slerp
 		float fraction = Mathf.Min (rotationSpeed * Time.deltaTime, 1.0f);
 		// Rotation covers at most rotationSpeed times deltaTime of the turn per frame, capped at
@@ -150,7 +152,7 @@ public class SeekAndArrive : MonoBehaviour {
 			float slowingSpeed = dist/deceleration;
 		
 			slowingSpeed = Mathf.Min (slowingSpeed, maxSpeed);
-			steeringVelocity = Vector3.Normalize(desiredVelocity) * slowingSpeed * Time.deltaTime;
+			steeringVelocity = Vector3.Normalize(desiredVelocity) * slowingSpeed;
 		}
 		return steeringVelocity;
 	}
@@ -179,20 +181,19 @@ public class SeekAndArrive : MonoBehaviour {
 	{
 		GameObject[] spawnPoints = GameObject.FindGameObjectsWithTag("Respawn");
 		int nSpawns = spawnPoints.Length;
-		// Random.value times (n - 1) cast to int rarely reaches the last spawn point.
-		int k = (int)(Random.value*(nSpawns-1));
+		int k = Random.Range(0, nSpawns);
 		startPoint = spawnPoints[k].transform.position + getRandomPosition(stopRadius);
 		
 		// A start is retried while a downward ray from 100 above finds something within 50 units.
 		while(Physics.Raycast(startPoint + new Vector3(0,100,0), -Vector3.up, 50) == true)
 		{
-			k = (int)(Random.value*(nSpawns-1));
+			k = Random.Range(0, nSpawns);
 			startPoint = spawnPoints[k].transform.position + getRandomPosition(stopRadius);
 		}
 	
 		if(MaterialPool.Length > 1)
 		{
-			renderer.material = ((Material)MaterialPool[(int)(Random.value * MaterialPool.Length - 1)]);
+			renderer.material = ((Material)MaterialPool[Random.Range(0, MaterialPool.Length)]);
 		}
 		else
 		{
@@ -213,7 +214,7 @@ public class SeekAndArrive : MonoBehaviour {
 			|| ( startyIndex+endyIndex < 1000 && (startxIndex == endxIndex || endxIndex == endyIndex) )
 			)
 		{
-			k = (int)(Random.value*(nSpawns-1));
+			k = Random.Range(0, nSpawns);
 			endPoint = spawnPoints[k].transform.position + getRandomPosition(stopRadius);
 			
 			startxIndex = getWayPointIndex(startPoint.x);
