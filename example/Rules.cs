@@ -68,8 +68,8 @@ public static partial class Scenes
 		}
 	}
 
-	/// <summary>A mission ship floating at its place on a Buoy, with a switched-off route agent between two stations. Its
-	/// box is centred on the water, so half its height stands above it.</summary>
+	/// <summary>A mission ship floating at its place on a Buoy, with its spray emitter at the stern and a switched-off route
+	/// agent between two stations. Its box is centred on the water, so half its height stands above it.</summary>
 	static void BuildMissionShip(string name, Vector3 from, Vector3 to, Vector3 size)
 	{
 		GameObject ship = Part(null, name, from);
@@ -77,6 +77,9 @@ public static partial class Scenes
 		ship.AddComponent(typeof(Rigidbody));
 		ship.AddComponent(typeof(BoxCollider));
 		ship.AddComponent(typeof(AudioSource));
+		GameObject spume = Part(ship.transform, "EngineSpume", new Vector3(0f, 0f, -0.5f));
+		spume.tag = "EngineSpume";
+		spume.AddComponent(typeof(ParticleEmitter));
 		Buoy buoy = (Buoy)ship.AddComponent(typeof(Buoy));
 		buoy.mass = 1000f;
 		buoy.blendSpeed = 1f;

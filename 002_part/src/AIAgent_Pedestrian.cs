@@ -67,8 +67,7 @@ public class AIAgent_Pedestrian : MonoBehaviour
         transform.parent = GameObject.Find("NPCs").transform;
         audio.velocityUpdateMode = AudioVelocityUpdateMode.Fixed;
 
-        GameObject engineSpumeObj = GameObject.FindGameObjectsWithTag("EngineSpume")[0];
-        engineSpume = engineSpumeObj.particleEmitter;
+        engineSpume = GetComponentInChildren(typeof(ParticleEmitter)) as ParticleEmitter;
     }
 
     OSVector3[] convertFromUnityPathArray(Vector3[] ar)
@@ -92,7 +91,7 @@ public class AIAgent_Pedestrian : MonoBehaviour
         bool arrived = (myTransform.position - targetPosition).sqrMagnitude > Mathf.Pow(stopRadius, 2);
         if (arrived)
         {
-            Locomotion(Seek(targetPosition));
+            Seek(targetPosition);
         }
         else
         {
@@ -108,9 +107,9 @@ public class AIAgent_Pedestrian : MonoBehaviour
                 targetPosition = Path[currentPathStation] + getRandomPosition(stopRadius);
 
                 Vector3 toTarget = (targetPosition - myTransform.position).normalized;
-                Vector3 direction = myTransform.rotation * Vector3.forward;
+                Vector3 direction = myTransform.rotation * Vector3.right;
 
-                // Chooses the sound by whether the new target is in front of or behind the boat.
+                // Chooses the sound by whether the new target lies to starboard or to port of the boat.
                 if (Vector3.Dot(toTarget, direction) > 0)
                 {
                     audio.PlayOneShot(StbCourseChange);
@@ -134,8 +133,7 @@ public class AIAgent_Pedestrian : MonoBehaviour
 
         if (engineSpume == null)
         {
-            GameObject engineSpumeObj = GameObject.FindGameObjectsWithTag("EngineSpume")[0];
-            engineSpume = engineSpumeObj.particleEmitter;
+            engineSpume = GetComponentInChildren(typeof(ParticleEmitter)) as ParticleEmitter;
         }
 
         engineSpume.worldVelocity = particleVelocity;
@@ -281,9 +279,6 @@ public class AIAgent_Pedestrian : MonoBehaviour
         Vector3 randpos;
         randpos = UnityEngine.Random.insideUnitSphere * radius;
         randpos.y = 0;
-        // Reseeding with the frame count makes every call in the same frame give the same offsets,
-        // even across agents.
-        UnityEngine.Random.seed = Time.frameCount;
         return randpos;
     }
 
