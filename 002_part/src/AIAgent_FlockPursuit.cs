@@ -283,11 +283,11 @@ public class AIAgent_FlockPursuit : MonoBehaviour
     /// <summary>
     /// Turns toward the velocity at up to rotationSpeed per second and moves forward by the
     /// velocity's length, not along it. Height follows the water surface plus 10. A zero velocity
-    /// turns the boat toward identity, which is world forward.
+    /// keeps the boat's heading.
     /// </summary>
     int Locomotion(Vector3 velocity)
     {
-        Quaternion targetRotation = Quaternion.identity;
+        Quaternion targetRotation = myTransform.rotation;
 
         // Calculate the new rotation
         if (velocity.sqrMagnitude > 0)
@@ -333,9 +333,9 @@ public class AIAgent_FlockPursuit : MonoBehaviour
             mipmapGrid.GetNormalAtPosition(new Vector2(myTransform.position.x, myTransform.position.z)));
         
         float rotationChange = Quaternion.Angle(myTransform.rotation, newRot);
-        // Speed drops to zero once the turn in one step reaches 5 degrees and goes negative beyond
+        // Speed drops to zero once the turn in one step reaches 5 degrees and stays there beyond
         // that. A 1 degree turn gives 0.8 of maxSpeed, which is then halved.
-        currentSpeed = Mathf.Min(maxSpeed, maxSpeed - maxSpeed * (rotationChange / 5));
+        currentSpeed = Mathf.Clamp(maxSpeed - maxSpeed * (rotationChange / 5), 0, maxSpeed);
         currentSpeed *= 0.5f;
 
         // Tilts toward the water normal, keeping the heading.
